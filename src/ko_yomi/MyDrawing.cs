@@ -7,7 +7,6 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Runtime.InteropServices;
 using MyConfig;
-using MyMessage;
 using MyDATASet;
 using MyBrowseInfo;
 
