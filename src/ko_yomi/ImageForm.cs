@@ -846,6 +846,10 @@ namespace ko_yomi
 
 		#endregion
 
+		private void pictureBoxImage_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+		}
+
 
 
 

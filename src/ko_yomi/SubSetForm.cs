@@ -1,0 +1,16 @@
+using System;
+using System.Drawing;
+using System.ComponentModel;
+using System.Windows.Forms;
+using MyConfig;
+
+namespace ko_yomi
+{
+	/// <summary>
+	/// SubSetForm （仮：中身は後で実装）
+	/// </summary>
+	public class SubSetForm : System.Windows.Forms.Form
+	{
+		public int brwsCount;
+	}
+}
