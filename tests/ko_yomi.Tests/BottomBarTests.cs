@@ -58,33 +58,33 @@ namespace ko_yomi.Tests
 			try
 			{
 				Assert.Equal("1:1", Current(f));
-				TestUtil.Click(f, "buttonSeqPrev");
+				Sample.Click(f, "buttonSeqPrev");
 				Assert.Equal("1:1", Current(f));
-				TestUtil.Click(f, "buttonSeqNext");
+				Sample.Click(f, "buttonSeqNext");
 				Assert.Equal("2:2", Current(f));
 				Assert.Equal("2,6", Sample.Listed(f));
-				TestUtil.Click(f, "buttonSeqPrev");
+				Sample.Click(f, "buttonSeqPrev");
 				Assert.Equal("0,1", Sample.Listed(f));
 
 				// ＞ リンク: 番号指定を現在の番号へ
 				Sample.C<TextBox>(f, "textBoxSeqDirect").Text = "20";
 				Sample.Link(f, "linkLabelMoveRight");
 				Assert.Equal("20:20", Current(f));
-				TestUtil.Click(f, "buttonSeqNext");
+				Sample.Click(f, "buttonSeqNext");
 				Assert.Equal("20:20", Current(f));
 				Assert.Equal("5", Sample.Listed(f));
 
 				// ＜ リンク: 現在の番号を番号指定へ
 				Sample.C<TextBox>(f, "textBoxSeqDirect").Text = "3";
-				TestUtil.Click(f, "buttonSeqPrev");
+				Sample.Click(f, "buttonSeqPrev");
 				Sample.Link(f, "linkLabelMoveLeft");
 				Assert.Equal("19", Sample.C<TextBox>(f, "textBoxSeqDirect").Text);
 				Assert.Equal(19, f.cfgObj.Seq_Direct);
 
 				// 現在の番号ボタンは検索の後で現在の番号を表示し直す
-				TestUtil.Click(f, "buttonSeqNext");
+				Sample.Click(f, "buttonSeqNext");
 				Search(f);
-				TestUtil.Click(f, "buttonSeqCurrent");
+				Sample.Click(f, "buttonSeqCurrent");
 				Assert.Equal("5", Sample.Listed(f));
 				Assert.Equal(0, f.cfgObj.Seq_LastAction);
 			}
@@ -94,7 +94,7 @@ namespace ko_yomi.Tests
 		private static void Search(MainForm f)
 		{
 			Sample.C<TextBox>(f, "textBoxUtaNo").Text = "1-20";
-			TestUtil.Click(f, "buttonSelectGo");
+			Sample.Click(f, "buttonSelectGo");
 			Assert.Equal(7, f.drwObj.infoBlock.elementCount);
 		}
 
@@ -111,13 +111,13 @@ namespace ko_yomi.Tests
 				{
 					flag.SelectedIndex = i;
 					Assert.Equal(i, f.cfgObj.Seq_Flag);
-					var seen = Modal.Answer(DialogResult.Yes, () => TestUtil.Click(f, "buttonSeqCurrent"));
+					var seen = Sample.Expect(DialogResult.Yes, () => Sample.Click(f, "buttonSeqCurrent"));
 					Assert.Equal(expect[i], Sample.Listed(f));
 					Assert.Equal(i == 0 ? 1 : 0, seen.Count);
 				}
 				// 件数の確認で「いいえ」なら一覧を作らない
 				flag.SelectedIndex = 0;
-				Modal.Answer(DialogResult.No, () => TestUtil.Click(f, "buttonSeqCurrent"));
+				Sample.Expect(DialogResult.No, () => Sample.Click(f, "buttonSeqCurrent"));
 				Assert.Equal("", Sample.Listed(f));
 				Assert.Equal("0/0/0", Sample.Counts(f));
 			}

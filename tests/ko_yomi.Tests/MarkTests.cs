@@ -30,7 +30,7 @@ namespace ko_yomi.Tests
 		private static void List1To2(MainForm f)
 		{
 			Sample.C<TextBox>(f, "textBoxUtaNo").Text = "1-2";
-			TestUtil.Click(f, "buttonSelectGo");
+			Sample.Click(f, "buttonSelectGo");
 			Assert.Equal("0,1,2,6", Sample.Listed(f));
 		}
 
@@ -41,17 +41,17 @@ namespace ko_yomi.Tests
 			MainForm f = Sample.Start(out d);
 			try
 			{
-				TestUtil.Click(f, "menuItemMark");
+				Sample.Click(f, "menuItemMark");
 				Assert.False(Dirty(f));
 				List1To2(f);
-				TestUtil.Click(f, "menuItemMark");
+				Sample.Click(f, "menuItemMark");
 				Assert.Equal("1110111", Marks(f.DataControlBlock));
 				Assert.All(f.drwObj.infoBlock.elements, e => Assert.True(e.bDone));
 				Assert.Equal("4/0/4", Sample.Counts(f));
 				Assert.True(Dirty(f));
 				Assert.Equal("ko_yomi - ds*", f.Text);
 
-				TestUtil.Click(f, "menuItemUnMark");
+				Sample.Click(f, "menuItemUnMark");
 				Assert.Equal("0000110", Marks(f.DataControlBlock));
 				Assert.All(f.drwObj.infoBlock.elements, e => Assert.False(e.bDone));
 				Assert.Equal("4/4/0", Sample.Counts(f));
@@ -68,17 +68,17 @@ namespace ko_yomi.Tests
 			try
 			{
 				// 「いいえ」なら何もしない
-				var seen = Modal.Answer(DialogResult.No, () => TestUtil.Click(f, "menuItemMarkAll"));
+				var seen = Sample.Expect(DialogResult.No, () => Sample.Click(f, "menuItemMarkAll"));
 				Assert.Contains("すべてのデータを処理済にします", Assert.Single(seen));
 				Assert.Equal("0100111", Marks(f.DataControlBlock));
 				Assert.False(Dirty(f));
 				// 表示がなくても全件を変えて未保存になる
-				Modal.Answer(DialogResult.Yes, () => TestUtil.Click(f, "menuItemMarkAll"));
+				Sample.Expect(DialogResult.Yes, () => Sample.Click(f, "menuItemMarkAll"));
 				Assert.Equal("1111111", Marks(f.DataControlBlock));
 				Assert.True(Dirty(f));
 
 				List1To2(f);
-				seen = Modal.Answer(DialogResult.Yes, () => TestUtil.Click(f, "menuItemUnMarkAll"));
+				seen = Sample.Expect(DialogResult.Yes, () => Sample.Click(f, "menuItemUnMarkAll"));
 				Assert.Contains("すべてのデータを未処理にします", Assert.Single(seen));
 				Assert.Equal("0000000", Marks(f.DataControlBlock));
 				Assert.All(f.drwObj.infoBlock.elements, e => Assert.False(e.bDone));
@@ -96,8 +96,8 @@ namespace ko_yomi.Tests
 			try
 			{
 				File.WriteAllText(Path.Combine(d, "ds.bak"), "old");
-				Modal.Answer(DialogResult.Yes, () => TestUtil.Click(f, "menuItemMarkAll"));
-				TestUtil.Click(f, "menuItemSave");
+				Sample.Expect(DialogResult.Yes, () => Sample.Click(f, "menuItemMarkAll"));
+				Sample.Click(f, "menuItemSave");
 				Assert.False(Dirty(f));
 				Assert.Equal("ko_yomi - ds", f.Text);
 				Assert.False(File.Exists(Path.Combine(d, "ds.bak")));
@@ -105,14 +105,14 @@ namespace ko_yomi.Tests
 			}
 			finally { TestUtil.Close(f); }
 
-			f = TestUtil.StartMain(d, "ds");
+			Sample.Quiet(() => f = TestUtil.StartMain(d, "ds"));
 			try
 			{
 				Assert.Equal("1111111", Marks(f.DataControlBlock));
 				// .bak にできないとき（同名のフォルダがある）は err0019 で、.idx は元のまま、未保存のまま
 				Directory.CreateDirectory(Path.Combine(d, "ds.bak"));
-				Modal.Answer(DialogResult.Yes, () => TestUtil.Click(f, "menuItemUnMarkAll"));
-				var seen = Modal.Answer(DialogResult.OK, () => TestUtil.Click(f, "menuItemSave"));
+				Sample.Expect(DialogResult.Yes, () => Sample.Click(f, "menuItemUnMarkAll"));
+				var seen = Sample.Expect(DialogResult.OK, () => Sample.Click(f, "menuItemSave"));
 				Assert.Contains("ファイルの名前変更、コピーまたは削除に失敗しました", Assert.Single(seen));
 				Assert.True(Dirty(f));
 				Assert.Equal("1111111", FileMarks(d));
@@ -121,15 +121,15 @@ namespace ko_yomi.Tests
 		}
 
 		[Theory]
-		[InlineData(true, DialogResult.None, "1111111")]
+		[InlineData(true, DialogResult.Cancel, "1111111")]
 		[InlineData(false, DialogResult.Yes, "1111111")]
 		[InlineData(false, DialogResult.No, "0100111")]
 		public void CloseWithUnsavedMarks_SavesUnderAutoSaveOrWhenAsked(bool autoSave, DialogResult answer, string onDisk)
 		{
 			string d;
 			MainForm f = Sample.Start(out d, c => c.AutoSave = autoSave);
-			Modal.Answer(DialogResult.Yes, () => TestUtil.Click(f, "menuItemMarkAll"));
-			var seen = Modal.Answer(answer, () => f.Close());
+			Sample.Expect(DialogResult.Yes, () => Sample.Click(f, "menuItemMarkAll"));
+			var seen = Sample.Expect(answer, () => f.Close());
 			f.Dispose();
 			File.Delete(TestUtil.ConfigPath);
 			Assert.Equal(autoSave ? 0 : 1, seen.Count);

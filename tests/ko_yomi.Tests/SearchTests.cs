@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -24,9 +25,47 @@ namespace ko_yomi.Tests
 		/// <summary>見本のデータセット (関連番号 1..20) を作って MainForm を Main と同じ手順で起動する</summary>
 		public static MainForm Start(out string folder, Action<ConfigSetting> adjust = null)
 		{
-			folder = TestUtil.NewFolder();
-			TestUtil.MakeDataset(folder, "ds", Entries, 20);
-			return TestUtil.StartMain(folder, "ds", adjust);
+			string d = folder = TestUtil.NewFolder();
+			TestUtil.MakeDataset(d, "ds", Entries, 20);
+			MainForm f = null;
+			Quiet(() => f = TestUtil.StartMain(d, "ds", adjust));
+			return f;
+		}
+
+		private static int expecting;
+
+		/// <summary>出るはずのダイアログに answers で順に答え（足りない分は Cancel）、見たものを返す</summary>
+		public static List<string> Expect(Action action, params Func<Form, DialogResult>[] answers)
+		{
+			expecting++;
+			try
+			{
+				using(Modal m = new Modal(answers))
+				{
+					action();
+					Application.DoEvents();
+					return m.Seen;
+				}
+			}
+			finally { expecting--; }
+		}
+
+		public static List<string> Expect(DialogResult result, Action action)
+		{
+			return Expect(action, Enumerable.Repeat<Func<Form, DialogResult>>(x => result, 20).ToArray());
+		}
+
+		/// <summary>ダイアログが出ないはずの操作。出たら（待たずに）失敗にする。</summary>
+		public static void Quiet(Action action)
+		{
+			if(expecting > 0) { action(); return; }
+			List<string> seen = Modal.Answer(DialogResult.Cancel, action);
+			Assert.True(seen.Count == 0, "思わぬダイアログ: " + string.Join(" / ", seen));
+		}
+
+		public static void Click(MainForm f, string name)
+		{
+			Quiet(() => TestUtil.Click(f, name));
 		}
 
 		/// <summary>描画に渡された一覧の要素番号 (一覧がなければ空)</summary>
@@ -43,15 +82,13 @@ namespace ko_yomi.Tests
 
 		public static void Key(MainForm f, string control, Keys key)
 		{
-			TestUtil.Call(TestUtil.Get<Control>(f, control), "OnKeyDown", new KeyEventArgs(key));
-			Application.DoEvents();
+			Quiet(() => TestUtil.Call(TestUtil.Get<Control>(f, control), "OnKeyDown", new KeyEventArgs(key)));
 		}
 
 		public static void Link(MainForm f, string link)
 		{
 			LinkLabel l = TestUtil.Get<LinkLabel>(f, link);
-			TestUtil.Call(l, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(l.Links[0]));
-			Application.DoEvents();
+			Quiet(() => TestUtil.Call(l, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(l.Links[0])));
 		}
 
 		public static T C<T>(MainForm f, string name) { return TestUtil.Get<T>(f, name); }
@@ -59,8 +96,8 @@ namespace ko_yomi.Tests
 
 	public class SearchTests
 	{
-		/// <summary>条件を入れ直して 実行 を押す。name: null は読みを使わない。type: -1 は種別を使わない。</summary>
-		private static string Search(MainForm f, string name, bool contains, int type, string seq, string utaNo, int target)
+		/// <summary>検索条件を入れ直す。name: null は読みを使わない。type: -1 は種別を使わない。</summary>
+		private static void Set(MainForm f, string name, bool contains, int type, string seq, string utaNo, int target)
 		{
 			Sample.C<ComboBox>(f, "comboBoxName").Text = name ?? "";
 			Sample.C<CheckBox>(f, "checkBoxName").Checked = name != null;
@@ -70,7 +107,13 @@ namespace ko_yomi.Tests
 			Sample.C<TextBox>(f, "textBoxSeq").Text = seq;
 			Sample.C<TextBox>(f, "textBoxUtaNo").Text = utaNo;
 			Sample.C<RadioButton>(f, "radioButtonSel" + (target + 1)).Checked = true;
-			TestUtil.Click(f, "buttonSelectGo");
+		}
+
+		/// <summary>条件を入れ直して 実行 を押し、一覧を返す</summary>
+		private static string Search(MainForm f, string name, bool contains, int type, string seq, string utaNo, int target)
+		{
+			Set(f, name, contains, type, seq, utaNo, target);
+			Sample.Click(f, "buttonSelectGo");
 			return Sample.Listed(f);
 		}
 
@@ -157,16 +200,16 @@ namespace ko_yomi.Tests
 				// 数値の誤り（逆順、'-' が二つ、文字）は inf0022、条件なし（付加番号は非表示なので無視）は inf0021
 				foreach(string bad in new[] { "7-3", "1-2-3", "x", "2-x", "x-2" })
 				{
-					var seen = Modal.Answer(DialogResult.OK, () => Search(f, null, false, -1, "", bad, 0));
+					var seen = Sample.Expect(DialogResult.OK, () => Search(f, null, false, -1, "", bad, 0));
 					Assert.True(seen.Count == 1 && seen[0].Contains("数値が入力されていない"), bad + ": " + string.Join(";", seen));
 					Assert.Equal("2,6", Sample.Listed(f));
 				}
-				var none = Modal.Answer(DialogResult.OK, () => Search(f, null, false, -1, "5", "", 0));
+				var none = Sample.Expect(DialogResult.OK, () => Search(f, null, false, -1, "5", "", 0));
 				Assert.Contains("検索条件が指定されていません", Assert.Single(none));
 				// 関連番号にチェックがあって空
 				Sample.C<TextBox>(f, "textBoxUtaNo").Text = "";
 				Sample.C<CheckBox>(f, "checkBoxUtaNo").Checked = true;
-				var empty = Modal.Answer(DialogResult.OK, () => TestUtil.Click(f, "buttonSelectGo"));
+				var empty = Sample.Expect(DialogResult.OK, () => Sample.Click(f, "buttonSelectGo"));
 				Assert.Contains("数値が入力されていない", Assert.Single(empty));
 				Assert.Equal("2,6", Sample.Listed(f));
 			}
@@ -181,20 +224,16 @@ namespace ko_yomi.Tests
 			try
 			{
 				// 7 件: 2, 4, 6 件目で確認
-				using(Modal m = new Modal(x => DialogResult.Yes, x => DialogResult.Yes, x => DialogResult.Yes))
-				{
-					Assert.Equal("0,1,2,3,4,5,6", Search(f, null, false, -1, "", "1-20", 0));
-					Assert.Equal(3, m.Seen.Count);
-					Assert.Contains("[ 4 件 ]", m.Seen[1]);
-				}
-				using(Modal m = new Modal(x => DialogResult.Yes, x => DialogResult.No))
-				{
-					Assert.Equal("", Search(f, null, false, -1, "", "1-20", 0));
-					Assert.Equal(2, m.Seen.Count);
-					Assert.Equal("0/0/0", Sample.Counts(f));
-				}
+				var seen = Sample.Expect(DialogResult.Yes, () => Search(f, null, false, -1, "", "1-20", 0));
+				Assert.Equal("0,1,2,3,4,5,6", Sample.Listed(f));
+				Assert.Equal(3, seen.Count);
+				Assert.Contains("[ 4 件 ]", seen[1]);
+				seen = Sample.Expect(() => Search(f, null, false, -1, "", "1-20", 0), x => DialogResult.Yes, x => DialogResult.No);
+				Assert.Equal("", Sample.Listed(f));
+				Assert.Equal(2, seen.Count);
+				Assert.Equal("0/0/0", Sample.Counts(f));
 				f.cfgObj.Select_NoLimitFlag = true;
-				Assert.Empty(Modal.Answer(DialogResult.No, () => Search(f, null, false, -1, "", "1-20", 0)));
+				Assert.Empty(Sample.Expect(DialogResult.No, () => Search(f, null, false, -1, "", "1-20", 0)));
 				Assert.Equal(7, f.drwObj.infoBlock.elementCount);
 			}
 			finally { TestUtil.Close(f); }
@@ -216,7 +255,7 @@ namespace ko_yomi.Tests
 			Assert.DoesNotContain("か", cb.Items.Cast<string>());
 			// 終了時に設定へ保存される
 			string[] items = cb.Items.Cast<string>().ToArray();
-			Modal.Answer(DialogResult.No, () => f.Close());
+			Sample.Expect(DialogResult.No, () => f.Close());
 			f.Dispose();
 			ConfigSetting cfg = new ConfigSetting(TestUtil.ConfigPath);
 			cfg.Load();

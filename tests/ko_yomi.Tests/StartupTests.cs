@@ -10,12 +10,10 @@ namespace ko_yomi.Tests
 		/// <summary>閉じて（設定が保存される）、Main と同じ手順で起動し直す</summary>
 		private static MainForm Restart(MainForm f)
 		{
-			Modal.Answer(DialogResult.No, () => f.Close());
+			Sample.Expect(DialogResult.No, () => f.Close());
 			f.Dispose();
-			MainForm g = new MainForm();
-			g.mMyInit();
-			g.Show();
-			Application.DoEvents();
+			MainForm g = null;
+			Sample.Quiet(() => { g = new MainForm(); g.mMyInit(); g.Show(); });
 			return g;
 		}
 
@@ -29,7 +27,7 @@ namespace ko_yomi.Tests
 				Sample.C<ComboBox>(f, "comboBoxName").Text = "あ";
 				Sample.C<TextBox>(f, "textBoxUtaNo").Text = "1-2";
 				Sample.C<RadioButton>(f, "radioButtonSel2").Checked = true;
-				TestUtil.Click(f, "buttonSelectGo");
+				Sample.Click(f, "buttonSelectGo");
 				Assert.Equal("0,2", Sample.Listed(f));
 
 				f = Restart(f);
@@ -55,7 +53,7 @@ namespace ko_yomi.Tests
 		}
 
 		[Theory]
-		// 直前が番号表示 (2 は 2 件) / 検索 (2 件)。StartUpLimit を超える件数は描かない（件数の確認もしない）
+		// 直前が番号表示 (2 は 2 件) / 検索 (2 件)。StartUpLimit を超える件数は描かない
 		[InlineData(0, 2, false, "2,6")]
 		[InlineData(0, 1, false, "")]
 		[InlineData(1, 2, false, "0,2")]
@@ -65,18 +63,17 @@ namespace ko_yomi.Tests
 		public void StartUpRestore_FollowsLastActionAndStartUpLimit(int lastAction, int limit, bool noCondition, string expected)
 		{
 			string d;
-			MainForm f = null;
-			var seen = Modal.Answer(DialogResult.No, () => f = Sample.Start(out d, c =>
+			// 起動時は件数の確認をしない（出れば Sample.Quiet が失敗にする）
+			MainForm f = Sample.Start(out d, c =>
 			{
 				LastSearch(c);
 				c.Seq_LastAction = lastAction;
 				c.StartUpLimit = limit;
 				c.Select_LimitCount = 1;
 				if(noCondition) { c.Select_NameFlag = false; c.Select_UtaNoFlag = false; }
-			}));
+			});
 			try
 			{
-				Assert.Empty(seen);
 				Assert.Equal(expected, Sample.Listed(f));
 				Assert.Equal(noCondition ? 0 : lastAction, f.cfgObj.Seq_LastAction);
 				Assert.Equal("あ,か", string.Join(",", Sample.C<ComboBox>(f, "comboBoxName").Items.Cast<string>()));
@@ -84,10 +81,10 @@ namespace ko_yomi.Tests
 				{
 					// 起動の後は同じ件数でも描く
 					Sample.C<TextBox>(f, "textBoxSeqDirect").Text = "2";
-					Modal.Answer(DialogResult.Yes, () =>
+					Sample.Expect(DialogResult.Yes, () =>
 					{
 						if(lastAction == 0) Sample.Key(f, "textBoxSeqDirect", Keys.Enter);
-						else TestUtil.Click(f, "buttonSelectGo");
+						else Sample.Click(f, "buttonSelectGo");
 					});
 					Assert.Equal(lastAction == 0 ? "2,6" : "0,2", Sample.Listed(f));
 				}
