@@ -301,7 +301,7 @@ namespace ko_yomi
 		{
 			if(comboBoxString.Text.Length == 0)
 			{
-				msgObj.ShowInf(28);		// 検索文字列がない
+				msgObj.ShowInf(21);		// 検索条件が指定されていない
 				comboBoxString.Select();
 				return null;
 			}
@@ -316,7 +316,7 @@ namespace ko_yomi
 			}
 			catch(ArgumentException)
 			{
-				msgObj.ShowInf(29, "\n\n" + comboBoxString.Text);	// 正規表現が正しくない
+				msgObj.ShowInf(44, "\n\n" + comboBoxString.Text);	// 正規表現が正しくない
 				comboBoxString.Select();
 				return null;
 			}
