@@ -149,10 +149,9 @@ namespace ko_yomi
 		/// </summary>
 		private bool mValueCheck()
 		{
-			int i;
 			try
 			{
-				i = Int32.Parse( textBoxNo.Text.Trim() );
+				Int32.Parse( textBoxNo.Text.Trim() );
 			}
 			catch
 			{
