@@ -288,7 +288,7 @@ namespace ko_yomi
 			// 出力先フォルダは存在していること（mExportData は末尾の文字を見る）
 			if( textBoxFolder.Text.Length == 0 || !System.IO.Directory.Exists(textBoxFolder.Text) )
 			{
-				msgObj.ShowInf(43);
+				msgObj.ShowError(1);
 				textBoxFolder.Select();
 				return;
 			}

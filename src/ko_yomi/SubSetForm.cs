@@ -237,7 +237,7 @@ namespace ko_yomi
 			}
 			if( MyDATASet.DSFile.Exists(path, s) )
 			{
-				if( msgObj.ShowCfm(4, "\n\n［データセット名］ " + s) != DialogResult.Yes )
+				if( msgObj.ShowCfm(17, "\n\n［データセット名］ " + s) != DialogResult.Yes )
 				{
 					return false;
 				}
