@@ -19,7 +19,7 @@ namespace ko_yomi.Tests
 
 		/// <summary>
 		/// ダイアログの中で a を Modal の Tick の外で実行する（Mono のタイマーは入れ子で Tick しないので、
-		/// a の中で開くダイアログに答えるにはこうする）。a が閉じなければ close で閉じる。例外は後で投げ直す。
+		/// a の中で開くダイアログに答えるにはこうする）。a が閉じなければキャンセルで閉じる。例外は後で投げ直す。
 		/// </summary>
 		readonly List<Exception> errors = new List<Exception>();
 
@@ -27,12 +27,15 @@ namespace ko_yomi.Tests
 		{
 			return f =>
 			{
-				f.BeginInvoke((Action)(() =>
+				Action run = () =>
 				{
 					try { a(f); }
 					catch(Exception e) { errors.Add(e); }
 					if(f.DialogResult == DialogResult.None) f.DialogResult = DialogResult.Cancel;
-				}));
+				};
+				// Load の中の DoEvents で Tick が来ることがあるので、Load が終わって Shown の後に
+				if(TestUtil.Get<bool>(f, "shown_raised")) f.BeginInvoke(run);
+				else f.Shown += (s, e) => f.BeginInvoke(run);
 				return DialogResult.None;
 			};
 		}
@@ -140,7 +143,7 @@ namespace ko_yomi.Tests
 				}), m => DialogResult.OK);
 
 				Assert.True(stillOpen);
-				Assert.Contains(seen, s => s.EndsWith("|" + message));
+				Assert.Contains(seen, s => s.EndsWith("|OK" + message));
 				Assert.Equal("", newFileName);
 				Assert.Equal(files, Directory.GetFiles(d).OrderBy(x => x).ToArray());
 			}
