@@ -17,39 +17,15 @@ namespace ko_yomi.Tests
 			return Enumerable.Range(1, n).Select(i => new Entry("あ" + i, 1, 0, i)).ToArray();
 		}
 
-		/// <summary>
-		/// ダイアログの中で a を Modal の Tick の外で実行する（Mono のタイマーは入れ子で Tick しないので、
-		/// a の中で開くダイアログに答えるにはこうする）。a が閉じなければキャンセルで閉じる。例外は後で投げ直す。
-		/// </summary>
-		readonly List<Exception> errors = new List<Exception>();
-
-		Func<Form, DialogResult> Inside(Action<Form> a)
-		{
-			return f =>
-			{
-				Action run = () =>
-				{
-					try { a(f); }
-					catch(Exception e) { errors.Add(e); }
-					if(f.DialogResult == DialogResult.None) f.DialogResult = DialogResult.Cancel;
-				};
-				// Load の中の DoEvents で Tick が来ることがあるので、Load が終わって Shown の後に
-				if(TestUtil.Get<bool>(f, "shown_raised")) f.BeginInvoke(run);
-				else f.Shown += (s, e) => f.BeginInvoke(run);
-				return DialogResult.None;
-			};
-		}
-
 		/// <summary>MainForm の ファイル > 開く で OpenForm を出し、その中で body を実行する。入れ子のダイアログには answers で答える</summary>
-		List<string> InOpenForm(MainForm main, Action<OpenForm, ListView> body, params Func<Form, DialogResult>[] answers)
+		static List<string> InOpenForm(MainForm main, Action<OpenForm, ListView> body, params Func<Form, DialogResult>[] answers)
 		{
 			List<Func<Form, DialogResult>> all = new List<Func<Form, DialogResult>>();
-			all.Add(Inside(f => body((OpenForm)f, TestUtil.Get<ListView>(f, "listViewFiles"))));
+			all.Add(Modal.Inside(f => body((OpenForm)f, TestUtil.Get<ListView>(f, "listViewFiles"))));
 			all.AddRange(answers);
 			using(Modal m = new Modal(all.ToArray()))
 			{
 				TestUtil.Click(main, "menuItemOpen");
-				if(errors.Count > 0) throw new AggregateException(errors);
 				return m.Seen;
 			}
 		}
@@ -88,7 +64,7 @@ namespace ko_yomi.Tests
 					TestUtil.Click(o, copy ? "menuItemCopy" : "menuItemRename");
 					listed = Names(lv);
 					selected = lv.SelectedItems[0].Text;
-				}, Inside(r =>
+				}, Modal.Inside(r =>
 				{
 					title = r.Text;
 					oldShown = TestUtil.Get<TextBox>(r, "textBoxOld").Text;
@@ -134,7 +110,7 @@ namespace ko_yomi.Tests
 					Select(lv, "a");
 					Key(lv, Keys.R);
 					newFileName = o.newFileName;
-				}, Inside(r =>
+				}, Modal.Inside(r =>
 				{
 					TestUtil.Get<TextBox>(r, "textBoxNew").Text = name;
 					TestUtil.Click(r, "buttonOK");

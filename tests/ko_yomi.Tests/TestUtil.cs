@@ -193,6 +193,7 @@ namespace ko_yomi.Tests
 
 		public Modal(params Func<Form, DialogResult>[] answers)
 		{
+			Errors.Clear();
 			this.answers = new Queue<Func<Form, DialogResult>>(answers);
 			foreach(Form f in Application.OpenForms) known.Add(f);
 			timer = new System.Windows.Forms.Timer();
@@ -229,6 +230,31 @@ namespace ko_yomi.Tests
 		{
 			timer.Stop();
 			timer.Dispose();
+			if(Errors.Count > 0) throw new AggregateException(Errors);
+		}
+
+		/// <summary>Inside の中で起きた例外（Dispose で投げ直す）</summary>
+		public static readonly List<Exception> Errors = new List<Exception>();
+
+		/// <summary>
+		/// ダイアログの中で a を実行する答え。Mono のタイマーは Tick の中で開いたダイアログには Tick しないので、
+		/// a の中で開くダイアログにも答えられるよう、a は Tick の外で（Load の DoEvents に紛れないよう Shown の後に）実行する。
+		/// a がダイアログを閉じなければキャンセルで閉じる。
+		/// </summary>
+		public static Func<Form, DialogResult> Inside(Action<Form> a)
+		{
+			return f =>
+			{
+				Action run = () =>
+				{
+					try { a(f); }
+					catch(Exception e) { Errors.Add(e); }
+					if(f.DialogResult == DialogResult.None) f.DialogResult = DialogResult.Cancel;
+				};
+				if(TestUtil.Get<bool>(f, "shown_raised")) f.BeginInvoke(run);
+				else f.Shown += (s, e) => f.BeginInvoke(run);
+				return DialogResult.None;
+			};
 		}
 
 		/// <summary>action の中のダイアログすべてに result で答え、見たものを返す</summary>
