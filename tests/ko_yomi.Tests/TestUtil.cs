@@ -110,12 +110,16 @@ namespace ko_yomi.Tests
 
 		/// <summary>
 		/// Main と同じ手順で MainForm を作る: dataFolder と datasetName を ko_yomi.config に書き、
-		/// コンストラクタで読ませ、mMyInit の後に表示する。adjust で設定を変えられる。
+		/// コンストラクタの後に mMyInit を呼んで表示する。adjust で設定を変えられる。
+		/// テストの実行ファイルのフォルダ（Application.StartupPath）は dotnet の testhost のフォルダで、
+		/// 他の作業ツリーのテストとも共有なので、既定ではテストごとのフォルダの ko_yomi.config を
+		/// cfgObj に読み直す。startupConfig が true の時は、コンストラクタが読んだものをそのまま使う。
 		/// </summary>
-		public static MainForm StartMain(string dataFolder, string datasetName, Action<ConfigSetting> adjust = null)
+		public static MainForm StartMain(string dataFolder, string datasetName, Action<ConfigSetting> adjust = null, bool startupConfig = false)
 		{
-			ConfigSetting cfg = new ConfigSetting(ConfigPath);
-			File.Delete(ConfigPath);
+			string path = startupConfig ? ConfigPath : Path.Combine(NewFolder(), "ko_yomi.config");
+			ConfigSetting cfg = new ConfigSetting(path);
+			File.Delete(path);
 			cfg.Load();
 			cfg.DataFolders[0] = dataFolder;
 			cfg.LastDatasetName = datasetName ?? string.Empty;
@@ -123,6 +127,11 @@ namespace ko_yomi.Tests
 			if(adjust != null) adjust(cfg);
 			Assert.True(cfg.Save());
 			MainForm f = new MainForm();
+			if(!startupConfig)
+			{
+				f.cfgObj = new ConfigSetting(path);
+				f.cfgObj.Load();
+			}
 			f.mMyInit();
 			f.Show();
 			Application.DoEvents();
@@ -135,7 +144,6 @@ namespace ko_yomi.Tests
 			if(f is MainForm) ((MainForm)f).CloseDataset(true);
 			Modal.Answer(DialogResult.No, () => f.Close());
 			f.Dispose();
-			File.Delete(ConfigPath);
 		}
 
 		// ---- private メンバー ----
