@@ -101,7 +101,7 @@ namespace MyBrowseInfo
                     {
                         // 最終行でデータがない部分
                         // empty data, last line
-                        if (ln == lines - 1 && ln * cols + c > elementCount)
+                        if (ln == lines - 1 && ln * cols + c >= elementCount)
                         {
                             break;
                         }
@@ -129,7 +129,7 @@ namespace MyBrowseInfo
                     {
                         // 最終行でデータがない部分
                         // empty data, last line
-                        if (ln == lines - 1 && ln * cols + c > elementCount)
+                        if (ln == lines - 1 && ln * cols + c >= elementCount)
                         {
                             break;
                         }
