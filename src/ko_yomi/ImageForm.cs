@@ -846,8 +846,19 @@ namespace ko_yomi
 
 		#endregion
 
+		// ピクチャーボックスでマウスが押されたとき
 		private void pictureBoxImage_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
+			panelImage.Select();
+
+			if (e.Button == MouseButtons.Left) {
+				// 押した点を中心にドラッグ開始の判定範囲を作る（MouseMove でこの外に出たらドラッグ開始）
+				Size dragSize = SystemInformation.DragSize;
+				dragBoxFromMouseDown = new Rectangle(new Point(e.X - (dragSize.Width / 2), e.Y - (dragSize.Height / 2)), dragSize);
+			} else if (e.Button == MouseButtons.Right) {
+				// 右ボタンはポップアップメニューを押した位置に表示
+				contextMenuImage.Show(pictureBoxImage, new Point(e.X, e.Y));
+			}
 		}
 
 
