@@ -271,9 +271,10 @@ namespace ko_yomi
 
 					//拡大ならば、いったんビットマップを作って、縮小拡大コピー
 					Bitmap orgImage = new System.Drawing.Bitmap(fs);
-					// The zoomed bitmap is twice the source width and height, 24bpp with no alpha.
+					// The zoomed bitmap is twice the source width and height, 32bpp ARGB.
+					// （Mono の libgdiplus は 24bpp のビットマップを画面に描かないため）
 					// A 300x400 source gives a 600x800 image.
-					pictureBoxImage.Image = new System.Drawing.Bitmap(orgImage.Width * 2, orgImage.Height * 2, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+					pictureBoxImage.Image = new System.Drawing.Bitmap(orgImage.Width * 2, orgImage.Height * 2, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
 					Graphics gra = Graphics.FromImage(pictureBoxImage.Image);
 					gra.InterpolationMode = this.InterpolationMode;
 					gra.CompositingQuality = this.CompositingQuality;
