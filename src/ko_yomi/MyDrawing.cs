@@ -433,11 +433,7 @@ namespace ko_yomi
                 }
                 handle = GCHandle.Alloc(buffer, GCHandleType.Pinned);
                 IntPtr ip = handle.AddrOfPinnedObject() + (int)offset;
-                srcImage = new Bitmap(width,
-                                         height,
-                                         stride,
-                                         PixelFormat.Format16bppRgb565,
-                                         ip);
+                srcImage = MyImageProc.FromRgb565(ip, width, height, stride);
 
                 ImageAttributes ia;
                 if (!infoBlock.elements[index].bDone)

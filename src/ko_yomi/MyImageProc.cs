@@ -35,13 +35,8 @@ namespace ko_yomi
             try
             {
                 IntPtr ip = PinImage(cb, el, bitImage, ref handle);
-                Bitmap srcImage = new Bitmap(
-                                        (int)cb.dsh.ImageWidth,
-                                        el.ImageHeight,
-                                        (int)cb.dsh.ImageStride,
-                                        PixelFormat.Format16bppRgb565 ,
-                                        ip);
-                // The 16-bit source is written as is, with no colour remap or scaling.
+                Bitmap srcImage = FromRgb565(ip, (int)cb.dsh.ImageWidth, el.ImageHeight, (int)cb.dsh.ImageStride);
+                // The source is written as is, with no colour remap or scaling.
                 FileStream fs = new FileStream(filename, FileMode.Create, FileAccess.Write);
                 srcImage.SetResolution(96, 96);
                 srcImage.Save(fs, ImageFormat.Bmp);
@@ -61,6 +56,24 @@ namespace ko_yomi
                 }
             }
             return (true);
+        }
+
+        // RGB565 の画像データから Format32bppArgb の Bitmap を作る。
+        // libgdiplus (Mono) は Format16bppRgb565 の Bitmap を描画・変換・BMP 保存できないため、
+        // 32 bpp に写してから使う。範囲の確認 (mIsImageInBuffer / PinImage) は呼び出し側で済んでいること。
+        public static Bitmap FromRgb565(IntPtr ip, int width, int height, int stride)
+        {
+            int[] argb = new int[width * height];
+            for (int i = 0; i < argb.Length; i++)
+            {
+                int c = (ushort)Marshal.ReadInt16(ip, i / width * stride + i % width * 2);
+                argb[i] = Color.FromArgb((c >> 11) * 255 / 31, (c >> 5 & 63) * 255 / 63, (c & 31) * 255 / 31).ToArgb();
+            }
+            Bitmap bmp = new Bitmap(width, height, PixelFormat.Format32bppArgb);
+            BitmapData bd = bmp.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
+            Marshal.Copy(argb, 0, bd.Scan0, argb.Length);   // 32 bpp なので 1 行は width * 4 バイトで詰まっている
+            bmp.UnlockBits(bd);
+            return bmp;
         }
 
         // 画像データの範囲を確認してバッファを固定する
@@ -96,12 +109,7 @@ namespace ko_yomi
             try
             {
                 IntPtr ip = PinImage(cb, el, bitImage, ref handle);
-                Bitmap srcImage = new Bitmap(
-                                        (int)cb.dsh.ImageWidth,
-                                        el.ImageHeight,
-                                        (int)cb.dsh.ImageStride,
-                                        PixelFormat.Format16bppRgb565,
-                                        ip);
+                Bitmap srcImage = FromRgb565(ip, (int)cb.dsh.ImageWidth, el.ImageHeight, (int)cb.dsh.ImageStride);
                 srcImage.MakeTransparent(Color.White);
 
                 // The output is one 48 x 180 cell image: the background colour, with the half-size
