@@ -665,7 +665,7 @@ namespace ko_yomi
 			this.labelStatus.ForeColor = System.Drawing.SystemColors.WindowText;
 			this.labelStatus.Location = new System.Drawing.Point(5, 5);
 			this.labelStatus.Name = "labelStatus";
-			this.labelStatus.Size = new System.Drawing.Size(176, 12);
+			this.labelStatus.Size = new System.Drawing.Size(176, 16);
 			this.labelStatus.TabIndex = 7;
 			this.labelStatus.Text = "4,010件 ［済］ 4,010 / ［未］ 4,000";
 			this.labelStatus.Visible = false;
