@@ -238,12 +238,21 @@ namespace ko_yomi
             SetColCount(panelBrowse.Width);
 
             // 保存場所を確保
-            canvasImage = new Bitmap(canvasWidth, canvasHeight, PixelFormat.Format32bppArgb);
+            // libgdiplus は高さ 32767 を超える Bitmap に描けない（Clone も落ちる）ので、
+            // canvasImage は先頭の 32767 までとし、その先はサブピクチャごとの Bitmap に直接描く
+            canvasImage = new Bitmap(canvasWidth, Math.Min(canvasHeight, 32767), PixelFormat.Format32bppArgb);
 
             // 背景色で塗りつぶす
             Graphics g = Graphics.FromImage(canvasImage);
             g.FillRectangle(new SolidBrush(SystemColors.Control), 0, 0, canvasImage.Width, canvasImage.Height);
             g.Dispose();
+            if (canvasHeight > 32767)
+            {
+                pictureBoxBase.Width = canvasWidth;
+                pictureBoxBase.Height = 32767;
+                pictureBoxBase.Image = canvasImage;
+                this.mCreateSubPictureBox(panelBrowse);
+            }
         }
         /// <summary>
         /// キャンバスを描く
@@ -277,7 +286,13 @@ namespace ko_yomi
                     break;
             }
 
-            Graphics g = Graphics.FromImage(canvasImage);
+            // 描画先: 0 は canvasImage、n はサブピクチャ n の Bitmap（それぞれ 32767 ずつ）
+            Graphics[] gs = new Graphics[subPictureBox.Count + 1];
+            gs[0] = Graphics.FromImage(canvasImage);
+            for (int k = 1; k < gs.Length; k++)
+            {
+                gs[k] = Graphics.FromImage(((PictureBox)subPictureBox[k - 1]).Image);
+            }
             Point curPos;
             int num = 0;
             // These centre the image area inside its frame: (52 - 48) / 2 = 2 px and (184 - 180) /
@@ -313,8 +328,6 @@ namespace ko_yomi
                             break;
                         }
                     }
-                    // 枠を描画
-                    this.mDrawFrame(num, curPos, g);
                     // 子供のエリアを設定
                     infoBlock.SetOneArea(i, j,
                         new Rectangle(
@@ -323,9 +336,17 @@ namespace ko_yomi
                             FRAME_WIDTH,
                             FRAME_HEIGHT
                         ));
-                    if (!this.mDrawOneData(num, g,
-                        curPos.X + marginX,
-                        curPos.Y + (SUBFRAME_HEIGHT + SUB_H_MARGIN) + marginY))
+                    // 枠とデータを描画（境目にかかる要素は両方の Bitmap に描く）
+                    bool bDrawn = true;
+                    for (int k = curPos.Y / 32767; bDrawn && k < gs.Length && k * 32767 < curPos.Y + SUBFRAME_HEIGHT + SUB_H_MARGIN + FRAME_HEIGHT; k++)
+                    {
+                        Point pos = new Point(curPos.X, curPos.Y - k * 32767);
+                        this.mDrawFrame(num, pos, gs[k]);
+                        bDrawn = this.mDrawOneData(num, gs[k],
+                            pos.X + marginX,
+                            pos.Y + (SUBFRAME_HEIGHT + SUB_H_MARGIN) + marginY);
+                    }
+                    if (!bDrawn)
                     {
                         msgObj.ShowError(2);
                         isError = true;
@@ -347,23 +368,21 @@ namespace ko_yomi
                 curPos.X = canvasWidth - (FRAME_WIDTH + W_MARGIN / 2);
                 curPos.Y += SUBFRAME_HEIGHT + SUB_H_MARGIN + FRAME_HEIGHT + H_MARGIN;
             }
-            g.Dispose();
+            foreach (Graphics g in gs)
+            {
+                g.Dispose();
+            }
 
             // エラーやキャンセルされていなければ描画を確定
             if (!isError && !bStopCreateData)
             {
-                // A canvas taller than 32767 px is split. The base box shows rows 0 to 32766 as a
-                // copy, and sub boxes show the rest.
+                // A canvas taller than 32767 px is split. The base box shows rows 0 to 32766, and
+                // sub boxes (made in CreateCanvas) show the rest.
                 if (canvasHeight > 32767)
                 {
                     // キャンバスの高さが32767以上なので分割が必要
-                    pictureBoxBase.Width = canvasWidth;
-                    pictureBoxBase.Height = 32767;
-                    pictureBoxBase.Image = canvasImage.Clone(new Rectangle(0, 0, canvasWidth, 32767), PixelFormat.Format32bppArgb);
                     panelBrowse.Refresh();
                     Application.DoEvents();
-                    // サブピクチャを作成
-                    this.mCreateSubPictureBox(panelBrowse);
                 }
                 else
                 {
@@ -543,8 +562,8 @@ namespace ko_yomi
                 PictureBox pb = (PictureBox)subPictureBox[i];
                 pb.Name = string.Format("pictureBoxSub{0}", num);
                 pb.Tag = num;
-                // Box n starts at 32767 * n in panel coordinates and holds the canvas copy from
-                // that row down.
+                // Box n starts at 32767 * n in panel coordinates and holds the canvas from that
+                // row down.
                 pb.Location = new Point(0, 32767 * num);
                 pb.TabStop = false;
                 pb.Width = canvasWidth;
@@ -556,7 +575,10 @@ namespace ko_yomi
                 {
                     pb.Height = 32767;
                 }
-                pb.Image = canvasImage.Clone(new Rectangle(pb.Location, pb.Size), PixelFormat.Format32bppArgb);
+                pb.Image = new Bitmap(pb.Width, pb.Height, PixelFormat.Format32bppArgb);
+                Graphics g = Graphics.FromImage(pb.Image);
+                g.FillRectangle(new SolidBrush(SystemColors.Control), 0, 0, pb.Width, pb.Height);
+                g.Dispose();
                 panelBrowse.Controls.Add(pb);
             }
         }
