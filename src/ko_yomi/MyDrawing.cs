@@ -249,7 +249,8 @@ namespace ko_yomi
             if (canvasHeight > 32767)
             {
                 pictureBoxBase.Width = canvasWidth;
-                pictureBoxBase.Height = 32767;
+                // Mono は高さ 32767 の PictureBox を描かないので、各ピクチャは 1 行短くする
+                pictureBoxBase.Height = 32766;
                 pictureBoxBase.Image = canvasImage;
                 this.mCreateSubPictureBox(panelBrowse);
             }
@@ -573,7 +574,7 @@ namespace ko_yomi
                 }
                 else
                 {
-                    pb.Height = 32767;
+                    pb.Height = 32766;
                 }
                 pb.Image = new Bitmap(pb.Width, pb.Height, PixelFormat.Format32bppArgb);
                 Graphics g = Graphics.FromImage(pb.Image);
