@@ -56,7 +56,13 @@ namespace ko_yomi
 				pb.MouseMove += new System.Windows.Forms.MouseEventHandler(this.pictureBoxBase_MouseMove);
 				pb.MouseLeave += new System.EventHandler(this.pictureBoxBase_MouseLeave);
 				pb.MouseDown += new System.Windows.Forms.MouseEventHandler(this.pictureBoxBase_MouseDown);
+				pb.LocationChanged += new System.EventHandler(this.pictureBoxBase_LocationChanged);
+				pictureBoxBase_LocationChanged(pb, EventArgs.Empty);
 			}
+			// 隠したピクチャの分もスクロールできるよう、スクロール範囲はキャンバスの大きさにする
+			panelBrowse.AutoScrollMinSize = new Size(drwObj.canvasWidth, drwObj.canvasHeight);
+			pictureBoxBase.LocationChanged -= new System.EventHandler(this.pictureBoxBase_LocationChanged);
+			pictureBoxBase.LocationChanged += new System.EventHandler(this.pictureBoxBase_LocationChanged);
 			moveMouseId = -1;
 
 			// 先頭の要素は右上にある
@@ -64,6 +70,16 @@ namespace ko_yomi
 
 			labelStatus.Text = String.Format("{0:n0}件 （未： {1:n0} / 済： {2:n0}）", brwsCount, brwsNoMarkCount, brwsMarkCount);
 			labelColLine.Text = String.Format("{0}列 x {1}行", drwObj.infoBlock.cols, drwObj.infoBlock.lines);
+		}
+
+		/// <summary>
+		/// X11 の座標は 16 ビットなので、スクロールで位置が ±32767 を超えたピクチャは折り返して
+		/// 表示中の位置に重なってしまう (Mono)。その間は隠しておく。
+		/// </summary>
+		private void pictureBoxBase_LocationChanged(object sender, System.EventArgs e)
+		{
+			PictureBox pb = (PictureBox)sender;
+			pb.Visible = (pb.Top > -32768 && pb.Top < 32768);
 		}
 
 		/// <summary>

@@ -238,9 +238,9 @@ namespace ko_yomi
             SetColCount(panelBrowse.Width);
 
             // 保存場所を確保
-            // libgdiplus は高さ 32767 を超える Bitmap に描けない（Clone も落ちる）ので、
-            // canvasImage は先頭の 32767 までとし、その先はサブピクチャごとの Bitmap に直接描く
-            canvasImage = new Bitmap(canvasWidth, Math.Min(canvasHeight, 32767), PixelFormat.Format32bppArgb);
+            // libgdiplus は高さ 32767 以上の Bitmap を描けない（Clone も落ちる）ので、
+            // canvasImage は先頭の 32766 までとし、その先はサブピクチャごとの Bitmap に直接描く
+            canvasImage = new Bitmap(canvasWidth, Math.Min(canvasHeight, 32766), PixelFormat.Format32bppArgb);
 
             // 背景色で塗りつぶす
             Graphics g = Graphics.FromImage(canvasImage);
@@ -249,7 +249,7 @@ namespace ko_yomi
             if (canvasHeight > 32767)
             {
                 pictureBoxBase.Width = canvasWidth;
-                // Mono は高さ 32767 の PictureBox を描かないので、各ピクチャは 1 行短くする
+                // 各ピクチャの Bitmap も 32766 まで（32767 ごとの最後の 1 行は表示しない）
                 pictureBoxBase.Height = 32766;
                 pictureBoxBase.Image = canvasImage;
                 this.mCreateSubPictureBox(panelBrowse);
