@@ -252,6 +252,23 @@ namespace ko_yomi.Tests
 		}
 
 		[Fact]
+		public void A_list_of_several_sub_boxes_scrolls_to_its_end_and_hides_far_boxes()
+		{
+			Start(320, c => c.WindowSize = new Size(300, 500));
+			Search("1-2");
+			Assert.True(f.drwObj.subPictureBox.Count >= 2);
+			// End で最後まで: 隠れたピクチャがあってもスクロール範囲はキャンバス全体
+			TestUtil.Call(f, "MainForm_KeyDown", f, new KeyEventArgs(Keys.End));
+			Panel panel = TestUtil.Get<Panel>(f, "panelBrowse");
+			Assert.True(-panel.AutoScrollPosition.Y + panel.ClientSize.Height >= f.drwObj.canvasHeight - 1);
+			// X11 の 16 ビット座標を超えて離れたピクチャは隠れ、近いピクチャは見えている
+			Assert.False(Box.Visible);
+			foreach(PictureBox pb in f.drwObj.subPictureBox)
+				Assert.Equal(pb.Top > -32768 && pb.Top < 32768, pb.Visible);
+			Assert.True(((PictureBox)f.drwObj.subPictureBox[f.drwObj.subPictureBox.Count - 1]).Visible);
+		}
+
+		[Fact]
 		public void Export_writes_the_strokes_as_png_and_bmp()
 		{
 			Start();
