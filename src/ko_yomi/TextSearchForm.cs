@@ -316,7 +316,7 @@ namespace ko_yomi
 			}
 			catch(ArgumentException)
 			{
-				msgObj.ShowInf(44, "\n\n" + comboBoxString.Text);	// 正規表現が正しくない
+				msgObj.ShowInf(46, "\n\n" + comboBoxString.Text);	// 正規表現が正しくない
 				comboBoxString.Select();
 				return null;
 			}
