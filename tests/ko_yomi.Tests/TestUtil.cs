@@ -110,12 +110,16 @@ namespace ko_yomi.Tests
 
 		/// <summary>
 		/// Main と同じ手順で MainForm を作る: dataFolder と datasetName を ko_yomi.config に書き、
-		/// コンストラクタで読ませ、mMyInit の後に表示する。adjust で設定を変えられる。
+		/// コンストラクタの後に mMyInit を呼んで表示する。adjust で設定を変えられる。
+		/// テストの実行ファイルのフォルダ（Application.StartupPath）は dotnet の testhost のフォルダで、
+		/// 他の作業ツリーのテストとも共有なので、既定ではテストごとのフォルダの ko_yomi.config を
+		/// cfgObj に読み直す。startupConfig が true の時は、コンストラクタが読んだものをそのまま使う。
 		/// </summary>
-		public static MainForm StartMain(string dataFolder, string datasetName, Action<ConfigSetting> adjust = null)
+		public static MainForm StartMain(string dataFolder, string datasetName, Action<ConfigSetting> adjust = null, bool startupConfig = false)
 		{
-			ConfigSetting cfg = new ConfigSetting(ConfigPath);
-			File.Delete(ConfigPath);
+			string path = startupConfig ? ConfigPath : Path.Combine(NewFolder(), "ko_yomi.config");
+			ConfigSetting cfg = new ConfigSetting(path);
+			File.Delete(path);
 			cfg.Load();
 			cfg.DataFolders[0] = dataFolder;
 			cfg.LastDatasetName = datasetName ?? string.Empty;
@@ -123,6 +127,11 @@ namespace ko_yomi.Tests
 			if(adjust != null) adjust(cfg);
 			Assert.True(cfg.Save());
 			MainForm f = new MainForm();
+			if(!startupConfig)
+			{
+				f.cfgObj = new ConfigSetting(path);
+				f.cfgObj.Load();
+			}
 			f.mMyInit();
 			f.Show();
 			Application.DoEvents();
@@ -135,7 +144,6 @@ namespace ko_yomi.Tests
 			if(f is MainForm) ((MainForm)f).CloseDataset(true);
 			Modal.Answer(DialogResult.No, () => f.Close());
 			f.Dispose();
-			File.Delete(ConfigPath);
 		}
 
 		// ---- private メンバー ----
@@ -193,6 +201,7 @@ namespace ko_yomi.Tests
 
 		public Modal(params Func<Form, DialogResult>[] answers)
 		{
+			Errors.Clear();
 			this.answers = new Queue<Func<Form, DialogResult>>(answers);
 			foreach(Form f in Application.OpenForms) known.Add(f);
 			timer = new System.Windows.Forms.Timer();
@@ -229,6 +238,31 @@ namespace ko_yomi.Tests
 		{
 			timer.Stop();
 			timer.Dispose();
+			if(Errors.Count > 0) throw new AggregateException(Errors);
+		}
+
+		/// <summary>Inside の中で起きた例外（Dispose で投げ直す）</summary>
+		public static readonly List<Exception> Errors = new List<Exception>();
+
+		/// <summary>
+		/// ダイアログの中で a を実行する答え。Mono のタイマーは Tick の中で開いたダイアログには Tick しないので、
+		/// a の中で開くダイアログにも答えられるよう、a は Tick の外で（Load の DoEvents に紛れないよう Shown の後に）実行する。
+		/// a がダイアログを閉じなければキャンセルで閉じる。
+		/// </summary>
+		public static Func<Form, DialogResult> Inside(Action<Form> a)
+		{
+			return f =>
+			{
+				Action run = () =>
+				{
+					try { a(f); }
+					catch(Exception e) { Errors.Add(e); }
+					if(f.DialogResult == DialogResult.None) f.DialogResult = DialogResult.Cancel;
+				};
+				if(TestUtil.Get<bool>(f, "shown_raised")) f.BeginInvoke(run);
+				else f.Shown += (s, e) => f.BeginInvoke(run);
+				return DialogResult.None;
+			};
 		}
 
 		/// <summary>action の中のダイアログすべてに result で答え、見たものを返す</summary>
