@@ -131,7 +131,6 @@ namespace ko_yomi.Tests
 			Sample.Expect(DialogResult.Yes, () => Sample.Click(f, "menuItemMarkAll"));
 			var seen = Sample.Expect(answer, () => f.Close());
 			f.Dispose();
-			File.Delete(TestUtil.ConfigPath);
 			Assert.Equal(autoSave ? 0 : 1, seen.Count);
 			if(!autoSave) Assert.Contains("データセットに保存しますか", seen[0]);
 			Assert.Equal(onDisk, FileMarks(d));

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using MyConfig;
@@ -92,6 +91,9 @@ namespace ko_yomi.Tests
 		}
 
 		public static T C<T>(MainForm f, string name) { return TestUtil.Get<T>(f, name); }
+
+		/// <summary>StartMain がテストごとに用意した ko_yomi.config</summary>
+		public static string ConfigFile(MainForm f) { return TestUtil.Get<string>(f.cfgObj, "sFileName"); }
 	}
 
 	public class SearchTests
@@ -255,11 +257,11 @@ namespace ko_yomi.Tests
 			Assert.DoesNotContain("か", cb.Items.Cast<string>());
 			// 終了時に設定へ保存される
 			string[] items = cb.Items.Cast<string>().ToArray();
+			string path = Sample.ConfigFile(f);
 			Sample.Expect(DialogResult.No, () => f.Close());
 			f.Dispose();
-			ConfigSetting cfg = new ConfigSetting(TestUtil.ConfigPath);
+			ConfigSetting cfg = new ConfigSetting(path);
 			cfg.Load();
-			File.Delete(TestUtil.ConfigPath);
 			Assert.Equal(items, cfg.Select_Name);
 			Assert.True(cfg.Select_NameFlag);
 		}

@@ -7,13 +7,21 @@ namespace ko_yomi.Tests
 {
 	public class StartupTests
 	{
-		/// <summary>閉じて（設定が保存される）、Main と同じ手順で起動し直す</summary>
+		/// <summary>閉じて（設定が保存される）、その設定で StartMain と同じ手順で起動し直す</summary>
 		private static MainForm Restart(MainForm f)
 		{
+			string path = Sample.ConfigFile(f);
 			Sample.Expect(DialogResult.No, () => f.Close());
 			f.Dispose();
 			MainForm g = null;
-			Sample.Quiet(() => { g = new MainForm(); g.mMyInit(); g.Show(); });
+			Sample.Quiet(() =>
+			{
+				g = new MainForm();
+				g.cfgObj = new ConfigSetting(path);
+				g.cfgObj.Load();
+				g.mMyInit();
+				g.Show();
+			});
 			return g;
 		}
 
