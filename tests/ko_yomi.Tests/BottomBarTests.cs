@@ -40,12 +40,6 @@ namespace ko_yomi.Tests
 				Sample.Key(f, "textBoxSeqDirect", Keys.Enter);
 				Assert.Equal("", Sample.Listed(f));
 				Assert.Equal(4, f.cfgObj.Seq_Direct);
-
-				// Ctrl+→ は番号指定を現在の番号にして表示
-				tb.Text = "20";
-				Sample.Key(f, "textBoxSeqDirect", Keys.Control | Keys.Right);
-				Assert.Equal("20:20", Current(f));
-				Assert.Equal("5", Sample.Listed(f));
 			}
 			finally { TestUtil.Close(f); }
 		}

@@ -98,8 +98,8 @@ namespace ko_yomi.Tests
 
 	public class SearchTests
 	{
-		/// <summary>検索条件を入れ直す。name: null は読みを使わない。type: -1 は種別を使わない。</summary>
-		private static void Set(MainForm f, string name, bool contains, int type, string seq, string utaNo, int target)
+		/// <summary>検索条件を入れ直して 実行 を押し、一覧を返す。name: null は読みを、type: -1 は種別を使わない。</summary>
+		private static string Search(MainForm f, string name, bool contains, int type, string seq, string utaNo, int target)
 		{
 			Sample.C<ComboBox>(f, "comboBoxName").Text = name ?? "";
 			Sample.C<CheckBox>(f, "checkBoxName").Checked = name != null;
@@ -109,12 +109,6 @@ namespace ko_yomi.Tests
 			Sample.C<TextBox>(f, "textBoxSeq").Text = seq;
 			Sample.C<TextBox>(f, "textBoxUtaNo").Text = utaNo;
 			Sample.C<RadioButton>(f, "radioButtonSel" + (target + 1)).Checked = true;
-		}
-
-		/// <summary>条件を入れ直して 実行 を押し、一覧を返す</summary>
-		private static string Search(MainForm f, string name, bool contains, int type, string seq, string utaNo, int target)
-		{
-			Set(f, name, contains, type, seq, utaNo, target);
 			Sample.Click(f, "buttonSelectGo");
 			return Sample.Listed(f);
 		}
