@@ -915,7 +915,7 @@ namespace ko_yomi
 			this.linkLabelMoveRight.Enabled = false;
 			this.linkLabelMoveRight.Location = new System.Drawing.Point(224, 11);
 			this.linkLabelMoveRight.Name = "linkLabelMoveRight";
-			this.linkLabelMoveRight.Size = new System.Drawing.Size(20, 12);
+			this.linkLabelMoveRight.Size = new System.Drawing.Size(20, 16);
 			this.linkLabelMoveRight.TabIndex = 4;
 			this.linkLabelMoveRight.TabStop = true;
 			this.linkLabelMoveRight.Text = "＞";
@@ -926,7 +926,7 @@ namespace ko_yomi
 			this.linkLabelMoveLeft.Enabled = false;
 			this.linkLabelMoveLeft.Location = new System.Drawing.Point(200, 11);
 			this.linkLabelMoveLeft.Name = "linkLabelMoveLeft";
-			this.linkLabelMoveLeft.Size = new System.Drawing.Size(20, 12);
+			this.linkLabelMoveLeft.Size = new System.Drawing.Size(20, 16);
 			this.linkLabelMoveLeft.TabIndex = 3;
 			this.linkLabelMoveLeft.TabStop = true;
 			this.linkLabelMoveLeft.Text = "＜";
@@ -937,7 +937,7 @@ namespace ko_yomi
 			this.linkLabelSeqDirect.Enabled = false;
 			this.linkLabelSeqDirect.Location = new System.Drawing.Point(140, 11);
 			this.linkLabelSeqDirect.Name = "linkLabelSeqDirect";
-			this.linkLabelSeqDirect.Size = new System.Drawing.Size(56, 12);
+			this.linkLabelSeqDirect.Size = new System.Drawing.Size(56, 16);
 			this.linkLabelSeqDirect.TabIndex = 2;
 			this.linkLabelSeqDirect.TabStop = true;
 			this.linkLabelSeqDirect.Text = "番号指定";
