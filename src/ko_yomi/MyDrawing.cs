@@ -729,6 +729,7 @@ namespace ko_yomi
             // The box shrinks to 10 x 10 so that an empty view does not keep the old scroll size.
             pictureBoxBase.Width = 10;
             pictureBoxBase.Height = 10;
+            panelBrowse.AutoScrollMinSize = Size.Empty;
         }
         /// <summary>
         /// サブピクチャを解放

@@ -266,6 +266,10 @@ namespace ko_yomi.Tests
 			foreach(PictureBox pb in f.drwObj.subPictureBox)
 				Assert.Equal(pb.Top > -32768 && pb.Top < 32768, pb.Visible);
 			Assert.True(((PictureBox)f.drwObj.subPictureBox[f.drwObj.subPictureBox.Count - 1]).Visible);
+			// 該当なしで空にすると、スクロール範囲も基本のピクチャも元に戻る
+			Modal.Answer(DialogResult.OK, () => Search("5"));
+			Assert.True(Box.Visible);
+			Assert.True(panel.DisplayRectangle.Height < 32767);
 		}
 
 		[Fact]
