@@ -639,6 +639,7 @@ namespace ko_yomi
 			this.pictureBoxBase.MouseMove += new System.Windows.Forms.MouseEventHandler(this.pictureBoxBase_MouseMove);
 			this.pictureBoxBase.MouseLeave += new System.EventHandler(this.pictureBoxBase_MouseLeave);
 			this.pictureBoxBase.MouseDown += new System.Windows.Forms.MouseEventHandler(this.pictureBoxBase_MouseDown);
+			this.pictureBoxBase.LocationChanged += new System.EventHandler(this.pictureBoxBase_LocationChanged);
 			// 
 			// panel3
 			// 

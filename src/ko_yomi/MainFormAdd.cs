@@ -61,8 +61,6 @@ namespace ko_yomi
 			}
 			// 隠したピクチャの分もスクロールできるよう、スクロール範囲はキャンバスの大きさにする
 			panelBrowse.AutoScrollMinSize = new Size(drwObj.canvasWidth, drwObj.canvasHeight);
-			pictureBoxBase.LocationChanged -= new System.EventHandler(this.pictureBoxBase_LocationChanged);
-			pictureBoxBase.LocationChanged += new System.EventHandler(this.pictureBoxBase_LocationChanged);
 			moveMouseId = -1;
 
 			// 先頭の要素は右上にある
