@@ -362,22 +362,22 @@ namespace ko_yomi
 				return;
 			}
 
-			ListViewItem	lvi;
-			if( listViewJump.SelectedItems.Count > 0 ) {
-				int		iSel	= listViewJump.SelectedItems[0].Index;
-				// With a selection, the new entry goes in front of the first selected item;
-				// otherwise it goes at the end.
-				lvi		= listViewJump.Items.Insert( iSel, jmpEditNo );
-				listViewJump.SelectedItems.Clear();
-			}
-			else {
-				lvi		= listViewJump.Items.Add( jmpEditNo );
-			}
-
+			ListViewItem	lvi		= new ListViewItem( jmpEditNo );
+			// コメントと Tag はリストに入れる前に付ける（並べ替え後は ListViewItemSorter が入れる位置を決めるため）
 			lvi.SubItems.Add( jmpEditComment );
 			// Tag must be set to the parsed int so that jumping and sorting see the page number,
 			// not the text.
 			lvi.Tag			= i;
+			if( listViewJump.SelectedItems.Count > 0 ) {
+				int		iSel	= listViewJump.SelectedItems[0].Index;
+				// With a selection, the new entry goes in front of the first selected item;
+				// otherwise it goes at the end.
+				listViewJump.Items.Insert( iSel, lvi );
+				listViewJump.SelectedItems.Clear();
+			}
+			else {
+				listViewJump.Items.Add( lvi );
+			}
 
 			lvi.Selected	= true;
 			lvi.Focused		= true;

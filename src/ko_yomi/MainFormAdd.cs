@@ -89,7 +89,8 @@ namespace ko_yomi
 			saveLastMousePos = new Point(e.X, e.Y);
 			saveLastId = (int)((Control)sender).Tag;
 
-			if(cfgObj.MouseInfo == false)
+			// 右クリックメニューや情報画面での変更中は、現在の要素を動かさない
+			if(cfgObj.MouseInfo == false || bOnRightClick)
 				return;
 
 			if(drwObj == null || drwObj.infoBlock == null)

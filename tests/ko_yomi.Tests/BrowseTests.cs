@@ -151,6 +151,28 @@ namespace ko_yomi.Tests
 		}
 
 		[Fact]
+		public void Marking_from_the_menu_redraws_the_clicked_cell_even_if_the_mouse_moves()
+		{
+			Start(adjust: c => c.Color_MojiFore2 = Color.Blue.ToArgb());
+			Search("1-2");
+			Assert.True(RightClick(Box, Cell(3, 2)));
+			// メニューが閉じた後のマウス移動が、処理済の変更中（mChangeMark の DoEvents）に届く
+			f.BeginInvoke((MethodInvoker)(() => Mouse(Box, "OnMouseMove", MouseButtons.None, Cell(1, 2))));
+			TestUtil.Click(f, "menuItemDone");
+			Rectangle r = Info.rects[3 / Info.cols, 3 % Info.cols + 1];
+			// 処理済の文字色（青）で描き直されている（縮小で色は混ざる）
+			int blue = 0;
+			for(int x = r.Left; x < r.Right; x++)
+				for(int y = r.Top; y < r.Bottom; y++)
+				{
+					Color c = ((Bitmap)Box.Image).GetPixel(x, y);
+					if(c.B > c.R + 50) blue++;
+				}
+			Assert.True(blue > 0);
+			Assert.Equal(3, Info.currentIndex);
+		}
+
+		[Fact]
 		public void Hover_shows_the_entry_in_the_title()
 		{
 			Start();

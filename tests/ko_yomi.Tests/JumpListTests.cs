@@ -124,6 +124,28 @@ namespace ko_yomi.Tests
 			Assert.Equal(path, main.cfgObj.JL_lastFileName);
 		}
 
+		// 列の見出しで並べ替えた後の追加は、選択の有無によらず並び順の位置に入る
+		[Fact]
+		public void AddAfterSortKeepsOrder()
+		{
+			JumpListForm j = mOpen();
+			using(new Modal(mEdit("5", "五"), mEdit("2", "二")))
+			{
+				TestUtil.Click(j, "buttonAdd");
+				mSelect(j, -1);
+				TestUtil.Click(j, "buttonAdd");
+			}
+			TestUtil.Call(mList(j), "OnColumnClick", new ColumnClickEventArgs(0));
+			Assert.Equal(new[] { "2=二", "5=五" }, mItems(j));
+
+			mSelect(j, 1);
+			using(new Modal(mEdit("3", "三"))) TestUtil.Click(j, "buttonAdd");
+			mSelect(j, -1);
+			using(new Modal(mEdit("1", "一"))) TestUtil.Click(j, "buttonAdd");
+			Assert.Equal(new[] { "1=一", "2=二", "3=三", "5=五" }, mItems(j));
+			Assert.Equal("4件", TestUtil.Get<Label>(j, "labelCount").Text);
+		}
+
 		[Theory]
 		[InlineData("")]
 		[InlineData("x1")]
