@@ -303,7 +303,7 @@ public class ConfigForm : System.Windows.Forms.Form
 		// 
 		this.label1.Location = new System.Drawing.Point(8, 16);
 		this.label1.Name = "label1";
-		this.label1.Size = new System.Drawing.Size(140, 12);
+		this.label1.Size = new System.Drawing.Size(140, 16);
 		this.label1.TabIndex = 0;
 		this.label1.Text = "データセットのルートフォルダ";
 		// 
@@ -396,7 +396,7 @@ public class ConfigForm : System.Windows.Forms.Form
 		this.label18.BackColor = System.Drawing.Color.Transparent;
 		this.label18.Location = new System.Drawing.Point(9, 2);
 		this.label18.Name = "label18";
-		this.label18.Size = new System.Drawing.Size(14, 12);
+		this.label18.Size = new System.Drawing.Size(14, 16);
 		this.label18.TabIndex = 0;
 		this.label18.Text = "四";
 		// 
@@ -512,7 +512,7 @@ public class ConfigForm : System.Windows.Forms.Form
 		this.labelColorType2.ForeColor = System.Drawing.Color.Black;
 		this.labelColorType2.Location = new System.Drawing.Point(9, 2);
 		this.labelColorType2.Name = "labelColorType2";
-		this.labelColorType2.Size = new System.Drawing.Size(14, 12);
+		this.labelColorType2.Size = new System.Drawing.Size(14, 16);
 		this.labelColorType2.TabIndex = 0;
 		this.labelColorType2.Text = "済";
 		// 
@@ -567,7 +567,7 @@ public class ConfigForm : System.Windows.Forms.Form
 		// 
 		this.label9.Location = new System.Drawing.Point(299, 13);
 		this.label9.Name = "label9";
-		this.label9.Size = new System.Drawing.Size(32, 12);
+		this.label9.Size = new System.Drawing.Size(32, 16);
 		this.label9.TabIndex = 25;
 		this.label9.Text = "背景";
 		// 
@@ -575,7 +575,7 @@ public class ConfigForm : System.Windows.Forms.Form
 		// 
 		this.label10.Location = new System.Drawing.Point(250, 13);
 		this.label10.Name = "label10";
-		this.label10.Size = new System.Drawing.Size(44, 12);
+		this.label10.Size = new System.Drawing.Size(44, 16);
 		this.label10.TabIndex = 24;
 		this.label10.Text = "文字色";
 		// 
@@ -583,7 +583,7 @@ public class ConfigForm : System.Windows.Forms.Form
 		// 
 		this.label11.Location = new System.Drawing.Point(187, 13);
 		this.label11.Name = "label11";
-		this.label11.Size = new System.Drawing.Size(56, 12);
+		this.label11.Size = new System.Drawing.Size(56, 16);
 		this.label11.TabIndex = 23;
 		this.label11.Text = "［処理済］";
 		// 
@@ -612,7 +612,7 @@ public class ConfigForm : System.Windows.Forms.Form
 		this.labelColorType1.BackColor = System.Drawing.Color.Transparent;
 		this.labelColorType1.Location = new System.Drawing.Point(9, 2);
 		this.labelColorType1.Name = "labelColorType1";
-		this.labelColorType1.Size = new System.Drawing.Size(14, 12);
+		this.labelColorType1.Size = new System.Drawing.Size(14, 16);
 		this.labelColorType1.TabIndex = 0;
 		this.labelColorType1.Text = "四";
 		// 
@@ -667,7 +667,7 @@ public class ConfigForm : System.Windows.Forms.Form
 		// 
 		this.label5.Location = new System.Drawing.Point(126, 14);
 		this.label5.Name = "label5";
-		this.label5.Size = new System.Drawing.Size(32, 12);
+		this.label5.Size = new System.Drawing.Size(32, 16);
 		this.label5.TabIndex = 5;
 		this.label5.Text = "背景";
 		// 
@@ -675,7 +675,7 @@ public class ConfigForm : System.Windows.Forms.Form
 		// 
 		this.label7.Location = new System.Drawing.Point(77, 14);
 		this.label7.Name = "label7";
-		this.label7.Size = new System.Drawing.Size(42, 12);
+		this.label7.Size = new System.Drawing.Size(42, 16);
 		this.label7.TabIndex = 4;
 		this.label7.Text = "文字色";
 		// 
@@ -683,7 +683,7 @@ public class ConfigForm : System.Windows.Forms.Form
 		// 
 		this.label4.Location = new System.Drawing.Point(14, 14);
 		this.label4.Name = "label4";
-		this.label4.Size = new System.Drawing.Size(56, 12);
+		this.label4.Size = new System.Drawing.Size(56, 16);
 		this.label4.TabIndex = 1;
 		this.label4.Text = "［未処理］";
 		// 
@@ -740,7 +740,7 @@ public class ConfigForm : System.Windows.Forms.Form
 		// 
 		this.label8.Location = new System.Drawing.Point(12, 20);
 		this.label8.Name = "label8";
-		this.label8.Size = new System.Drawing.Size(116, 12);
+		this.label8.Size = new System.Drawing.Size(116, 16);
 		this.label8.TabIndex = 1;
 		this.label8.Text = "ダブルクリック時の動作";
 		// 
@@ -764,7 +764,7 @@ public class ConfigForm : System.Windows.Forms.Form
 		// 
 		this.labelStartUpLimit.Location = new System.Drawing.Point(108, 108);
 		this.labelStartUpLimit.Name = "labelStartUpLimit";
-		this.labelStartUpLimit.Size = new System.Drawing.Size(216, 12);
+		this.labelStartUpLimit.Size = new System.Drawing.Size(216, 16);
 		this.labelStartUpLimit.TabIndex = 6;
 		this.labelStartUpLimit.Text = "件以上データがあったらデータは復元しない";
 		// 
@@ -864,7 +864,7 @@ public class ConfigForm : System.Windows.Forms.Form
 		// 
 		this.label3.Location = new System.Drawing.Point(68, 28);
 		this.label3.Name = "label3";
-		this.label3.Size = new System.Drawing.Size(176, 12);
+		this.label3.Size = new System.Drawing.Size(176, 16);
 		this.label3.TabIndex = 1;
 		this.label3.Text = "件以上マッチしたら警告を表示する";
 		// 

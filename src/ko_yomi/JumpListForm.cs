@@ -141,7 +141,7 @@ namespace ko_yomi
 
 			this.labelCount.Location = new System.Drawing.Point(8, 196);
 			this.labelCount.Name = "labelCount";
-			this.labelCount.Size = new System.Drawing.Size(92, 12);
+			this.labelCount.Size = new System.Drawing.Size(92, 16);
 			this.labelCount.TabIndex = 7;
 			this.labelCount.Text = "10件";
 

@@ -158,7 +158,7 @@ namespace ko_yomi
 			// 
 			this.labelCount.Location = new System.Drawing.Point( 4, 4 );
 			this.labelCount.Name = "labelCount";
-			this.labelCount.Size = new System.Drawing.Size( 104, 12 );
+			this.labelCount.Size = new System.Drawing.Size( 104, 16 );
 			this.labelCount.TabIndex = 8;
 			this.labelCount.Text = "10件";
 			// 
