@@ -4591,6 +4591,7 @@ namespace ko_yomi
 			switch(tbutton)
 			{
 				case 1: // 検索パネルの表示
+					menuItemSearch.Checked = e.Button.Pushed;
 					mChangeSearchDisp(e.Button.Pushed);
 					break;
 				case 2: // マウスの動きに合わせて情報を表示

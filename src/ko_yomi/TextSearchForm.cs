@@ -312,7 +312,8 @@ namespace ko_yomi
 				pattern = Regex.Escape(comboBoxString.Text);
 			try
 			{
-				return new Regex(pattern);
+				// 行単位では行を "\n" でつなぐので、^ と $ は各行の先頭と末尾に合わせる
+				return new Regex(pattern, RegexOptions.Multiline);
 			}
 			catch(ArgumentException)
 			{

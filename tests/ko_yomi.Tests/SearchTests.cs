@@ -152,6 +152,29 @@ namespace ko_yomi.Tests
 		}
 
 		[Fact]
+		public void SearchPanelButton_KeepsTheMenuCheckInStep()
+		{
+			string d;
+			MainForm f = Sample.Start(out d);
+			try
+			{
+				ToolBarButton b = Sample.C<ToolBarButton>(f, "toolBarButtonSearch");
+				MenuItem m = Sample.C<MenuItem>(f, "menuItemSearch");
+				Panel p = Sample.C<Panel>(f, "panelSearch");
+				Assert.True(m.Checked && b.Pushed && p.Visible);
+				// ツールバーのボタンで隠すと、表示メニューのチェックも外れる
+				ToolBar t = Sample.C<ToolBar>(f, "toolBarMain");
+				MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, b.Rectangle.X + 4, b.Rectangle.Y + 4, 0);
+				Sample.Quiet(() => { TestUtil.Call(t, "OnMouseDown", e); TestUtil.Call(t, "OnMouseUp", e); });
+				Assert.False(b.Pushed || p.Visible || m.Checked);
+				// 次のメニューで表示に戻る
+				Sample.Click(f, "menuItemSearch");
+				Assert.True(m.Checked && b.Pushed && p.Visible);
+			}
+			finally { TestUtil.Close(f); }
+		}
+
+		[Fact]
 		public void Filters_SelectTheRightEntries()
 		{
 			string d;

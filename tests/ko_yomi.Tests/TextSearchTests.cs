@@ -99,6 +99,7 @@ namespace ko_yomi.Tests
 		[InlineData("c.a", true, 0, 0, "")]
 		[InlineData("ca", true, 0, 1, "0004=本文[1]")]
 		[InlineData(@"\d", true, 2, 0, "0004=本文[0] / コメント[1]")]
+		[InlineData(@"^a\.c$", true, 0, 0, "0004=本文[1]")]	// 行単位: ^ と $ は各行に合う
 		public void TargetAndProcChooseWhatMatches(string text, bool regexp, int target, int proc, string expected)
 		{
 			TextSearchForm s = mOpen();
