@@ -205,7 +205,11 @@ namespace MyConfig
                 DataFolders = new string[xml.DataFolders.Length];
                 xml.DataFolders.CopyTo(DataFolders, 0);
             }
-            ColorFolder = xml.ColorFolder;
+            // 要素の無い設定ファイルでは null になるので、既定のフォルダのままにする
+            if (xml.ColorFolder != null)
+            {
+                ColorFolder = xml.ColorFolder;
+            }
             LastDatasetName = xml.LastDatasetName;
             MouseInfo = xml.MouseInfo;
             DClickMode1 = xml.DClickMode1;
@@ -295,7 +299,10 @@ namespace MyConfig
             JL_Col1Width = xml.JL_Col1Width;
             JL_Col2Width = xml.JL_Col2Width;
             JL_bDispOnStart = xml.JL_bDispOnStart;
-            JL_Folder = xml.JL_Folder;
+            if (xml.JL_Folder != null)
+            {
+                JL_Folder = xml.JL_Folder;
+            }
             JL_lastFileName = xml.JL_lastFileName;
 
             // Search＆Replace情報

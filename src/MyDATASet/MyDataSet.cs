@@ -323,8 +323,8 @@ namespace MyDATASet
 		/// <returns></returns>
 		public bool Create(BinaryReader br)
 		{
-			// Elements is not cleared first, so calling Create on a control that already holds
-			// data adds the new records after the existing ones.
+			// 前に読んだレコードは捨てて、ヘッダの件数と合わせる
+			Elements.Clear();
 			bool result = dsh.Read(br);
 			if(!result)
 				return(result);
@@ -988,9 +988,8 @@ namespace MyDATASet
 			// フォルダ内のファイルのリストを作る
 			foreach(FileInfo file in di.GetFiles())
 			{
-				// Only these two spellings match, so a mixed-case extension such as ".Bmp" is
-				// skipped.
-				if(file.Extension == ".bmp" || file.Extension == ".BMP")
+				// 拡張子の大文字小文字は問わない（".Bmp" も入る）
+				if(String.Compare(file.Extension, ".bmp", true) == 0)
 				{
 					fileNameArray.Add(file.FullName);
 				}

@@ -940,12 +940,13 @@ public class ConfigForm : System.Windows.Forms.Form
 	// フォルダ選択ダイアログを表示
 	// ------------------------------
 	private void mShowFolderDialog(ComboBox cb){
-		// When the user cancels, the early return skips Dispose, so the dialog is only released on
-		// the OK path.
 		FolderBrowserDialog f = new FolderBrowserDialog();
 		// The combo text is the current head entry, so the browser starts in the folder in use.
 		f.SelectedPath = cb.Text;
-		if(f.ShowDialog((IWin32Window)this) != DialogResult.OK) return;
+		if(f.ShowDialog((IWin32Window)this) != DialogResult.OK){
+			f.Dispose();
+			return;
+		}
 		this.mPushIntoComboBox(ref cb, f.SelectedPath, 0);
 		f.Dispose();
 	}
@@ -1308,19 +1309,19 @@ public class ConfigForm : System.Windows.Forms.Form
 	private void panelColorMoji1_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 	{
 		Graphics g = e.Graphics;
-		StringFormat sf = new StringFormat(StringFormatFlags.LineLimit);
-		g.DrawString("サンプル", panelColorMoji1.Font, 
-				new SolidBrush(buttonColorMojiFore1.BackColor), 7, 2, sf);
+		using(StringFormat sf = new StringFormat(StringFormatFlags.LineLimit))
+		using(SolidBrush br = new SolidBrush(buttonColorMojiFore1.BackColor))
+			g.DrawString("サンプル", panelColorMoji1.Font, br, 7, 2, sf);
 	}
 	// テキストの色のパネル
 	// ------------------------------
 	private void panelColorMoji2_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 	{
 		Graphics g = e.Graphics;
-		StringFormat sf = new StringFormat(StringFormatFlags.LineLimit);
 		// Both sample panels share the same font, so the font of panel 1 is reused here.
-		g.DrawString("サンプル", panelColorMoji1.Font, 
-			new SolidBrush(buttonColorMojiFore2.BackColor), 7, 2, sf);
+		using(StringFormat sf = new StringFormat(StringFormatFlags.LineLimit))
+		using(SolidBrush br = new SolidBrush(buttonColorMojiFore2.BackColor))
+			g.DrawString("サンプル", panelColorMoji1.Font, br, 7, 2, sf);
 	}
 
 	// 種類文字／背景色／表示文字／背景ボタンクリック
@@ -1386,14 +1387,16 @@ public class ConfigForm : System.Windows.Forms.Form
 	{
 		if(bOnLoad) return;
 		if(this.checkBoxNoReOpen.Checked){
-			// This mirrors the load-time rule: re-opening off forces state restore off. Clearing
-			// the check also raises checkBoxNoReAct_CheckedChanged, which shows the limit field
-			// again.
+			// This mirrors the load-time rule: re-opening off forces state restore off.
 			this.checkBoxNoReAct.Checked = false;
 			this.checkBoxNoReAct.Enabled = false;
 		}else{
 			this.checkBoxNoReAct.Enabled = true;
 		}
+		// 件数の欄も読込時と同じく、復元する時だけ表示する
+		bool bShow = this.checkBoxNoReAct.Enabled && !this.checkBoxNoReAct.Checked;
+		this.textBoxStartUpLimit.Visible = bShow;
+		this.labelStartUpLimit.Visible = bShow;
 	}
 	// 状態復元チェックボックス
 	// ------------------------------

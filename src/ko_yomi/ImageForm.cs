@@ -258,14 +258,21 @@ namespace ko_yomi
 				pictureBoxImage.Visible = false;
 
 
-				// The file is opened with ReadWrite access, so a read-only or locked file fails
-				// here and lands in the catch as error 13.
-				fs = new System.IO.FileStream(sImageFileName, FileMode.Open, FileAccess.ReadWrite);
+				// 読むだけなので Read で開く（読み取り専用や他で開かれているファイルも表示できる）
+				fs = new System.IO.FileStream(sImageFileName, FileMode.Open, FileAccess.Read);
+
+				// 前の画像を解放する
+				if (pictureBoxImage.Image != null) {
+					pictureBoxImage.Image.Dispose();
+					pictureBoxImage.Image = null;
+				}
 
 				if (cfgObj.UI_ZoomMode == 0) {
 
-					//等倍ならば、ストリームから直接ビットマップファイルを作成
-					pictureBoxImage.Image = new System.Drawing.Bitmap(fs);
+					//等倍ならば、ストリームから作ったビットマップを複製（ストリームは finally で閉じるため）
+					Bitmap orgImage = new System.Drawing.Bitmap(fs);
+					pictureBoxImage.Image = new System.Drawing.Bitmap(orgImage);
+					orgImage.Dispose();
   
 				} else {
 
@@ -279,6 +286,7 @@ namespace ko_yomi
 					gra.InterpolationMode = this.InterpolationMode;
 					gra.CompositingQuality = this.CompositingQuality;
 					gra.DrawImage(orgImage, 0, 0, orgImage.Width * 2, orgImage.Height * 2);
+					gra.Dispose();
 					// The source bitmap was built from fs, which closes in the finally block. Only
 					// the redrawn copy is kept, so it does not depend on the stream after this
 					// point.

@@ -441,7 +441,9 @@ namespace ko_yomi
 		{
 			if( bDirty ) {
 				if( msgObj.ShowCfm(15) == System.Windows.Forms.DialogResult.Yes ) {
-					mSave();
+					// 無題のリストは書出と同じく保存先を選んでから保存する
+					if( cfgObj.JL_lastFileName == null || cfgObj.JL_lastFileName.Length == 0 ) buttonWrite_Click( this, EventArgs.Empty );
+					else mSave();
 				}
 			}
 			// Cleared whether or not the user chose to save, so declining discards the changes

@@ -1693,12 +1693,15 @@ namespace ko_yomi
 				if(cb.Create(indexReader) == false)
 				{
 					msgObj.ShowError(14);
+					indexReader.Close();
 					return false;
 				}
 			}
 			catch
 			{
 				msgObj.ShowError(13, "\n" + indexPath);
+				if(indexStream != null)
+					indexStream.Close();
 				return false;
 			}
 
@@ -2862,6 +2865,7 @@ namespace ko_yomi
 
 			if(File.Exists(imgForm.sImageFileName) == false)
 			{
+				imgForm.Close();
 				bDispImageForm = false;
 				return;
 			}
@@ -2921,6 +2925,7 @@ namespace ko_yomi
 
 			if(File.Exists(txtForm.sTextFileName) == false)
 			{
+				txtForm.Close();
 				bDispTextForm = false;
 				return;
 			}
@@ -3013,8 +3018,8 @@ namespace ko_yomi
 					dse = (DSElement)DataControlBlock.Elements[k];
 					if(dse.Mark == 0)
 					{
-						// The same element objects are added to the subset, so the offset changes
-						// below also touch these entries in DataControlBlock.
+						// AddElement stores a copy, so the offset changes below do not touch the
+						// entries in DataControlBlock.
 						subDataControlBlock.AddElement(dse);
 					}
 				}

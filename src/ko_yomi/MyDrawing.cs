@@ -98,7 +98,12 @@ namespace ko_yomi
         /// </summary>
         public void CreateFrameImage()
         {
-            // フレーム画像を作成
+            // フレーム画像を作成（前の画像は解放する）
+            if (frameImage1 != null)
+            {
+                frameImage1.Dispose();
+                frameImage2.Dispose();
+            }
             frameImage1 = new Bitmap(FRAME_WIDTH, FRAME_HEIGHT, PixelFormat.Format32bppArgb);
             Graphics g;
             g = Graphics.FromImage(frameImage1);
@@ -137,7 +142,12 @@ namespace ko_yomi
         }
         public void CreateSubFrameImage()
         {
-            // サブフレーム画像を作成
+            // サブフレーム画像を作成（前の画像は解放する）
+            if (subframeImage1 != null)
+            {
+                subframeImage1.Dispose();
+                subframeImage2.Dispose();
+            }
             subframeImage1 = new Bitmap(FRAME_WIDTH, SUBFRAME_HEIGHT, PixelFormat.Format32bppArgb);
             Graphics g;
             g = Graphics.FromImage(subframeImage1);
@@ -304,7 +314,8 @@ namespace ko_yomi
             // Drawing starts at the rightmost cell of each line and moves left by one cell per
             // element, so element 0 sits top right.
             curPos = new Point(canvasWidth - (FRAME_WIDTH + W_MARGIN / 2), H_MARGIN);
-            for (int i = 0; i < infoBlock.lines; i++)
+            // 描けない要素があれば、次の行に進まずに止める
+            for (int i = 0; i < infoBlock.lines && !isError; i++)
             {
                 // 行エリアを設定
                 infoBlock.SetLineArea(i,
@@ -518,6 +529,12 @@ namespace ko_yomi
             }
             finally
             {
+                // 描画に失敗した時も作った Bitmap を解放する
+                if (srcImage != null)
+                {
+                    srcImage.Dispose();
+                    srcImage = null;
+                }
                 if (handle.IsAllocated)
                 {
                     handle.Free();

@@ -35,13 +35,14 @@ namespace ko_yomi
             try
             {
                 IntPtr ip = PinImage(cb, el, bitImage, ref handle);
-                Bitmap srcImage = FromRgb565(ip, (int)cb.dsh.ImageWidth, el.ImageHeight, (int)cb.dsh.ImageStride);
                 // The source is written as is, with no colour remap or scaling.
-                FileStream fs = new FileStream(filename, FileMode.Create, FileAccess.Write);
-                srcImage.SetResolution(96, 96);
-                srcImage.Save(fs, ImageFormat.Bmp);
-                fs.Close();
-                srcImage.Dispose();
+                // 保存に失敗した時もファイルと Bitmap を閉じる
+                using (Bitmap srcImage = FromRgb565(ip, (int)cb.dsh.ImageWidth, el.ImageHeight, (int)cb.dsh.ImageStride))
+                using (FileStream fs = new FileStream(filename, FileMode.Create, FileAccess.Write))
+                {
+                    srcImage.SetResolution(96, 96);
+                    srcImage.Save(fs, ImageFormat.Bmp);
+                }
             }
             catch (Exception ex)
             {
@@ -106,33 +107,36 @@ namespace ko_yomi
 
             DSElement el = (DSElement)cb.Elements[elIndex];
             GCHandle handle = default(GCHandle);
+            // 途中で失敗した時も finally で閉じる
+            Bitmap srcImage = null;
+            Bitmap targetImage = null;
+            Graphics g = null;
+            FileStream fs = null;
             try
             {
                 IntPtr ip = PinImage(cb, el, bitImage, ref handle);
-                Bitmap srcImage = FromRgb565(ip, (int)cb.dsh.ImageWidth, el.ImageHeight, (int)cb.dsh.ImageStride);
+                srcImage = FromRgb565(ip, (int)cb.dsh.ImageWidth, el.ImageHeight, (int)cb.dsh.ImageStride);
                 srcImage.MakeTransparent(Color.White);
 
                 // The output is one 48 x 180 cell image: the background colour, with the half-size
                 // image drawn over it.
-                Bitmap targetImage = new Bitmap(
+                targetImage = new Bitmap(
                                         MyDrawing.AREA_WIDTH,
                                         MyDrawing.AREA_HEIGHT,
                                         PixelFormat.Format32bppArgb);
-                Graphics g = Graphics.FromImage(targetImage);
+                g = Graphics.FromImage(targetImage);
                 ImageAttributes ia;
                 // Mark 0 uses the not-done colours. Any other mark uses the done colours.
                 if (el.Mark == 0)
                 {
-                    g.FillRectangle(
-                        new SolidBrush(Color.FromArgb(cfgObj.Color_MojiBack1)),
-                        0, 0, targetImage.Width, targetImage.Height);
+                    using (SolidBrush br = new SolidBrush(Color.FromArgb(cfgObj.Color_MojiBack1)))
+                        g.FillRectangle(br, 0, 0, targetImage.Width, targetImage.Height);
                     ia = drwObj.imageAttr1;
                 }
                 else
                 {
-                    g.FillRectangle(
-                        new SolidBrush(Color.FromArgb(cfgObj.Color_MojiBack2)),
-                        0, 0, targetImage.Width, targetImage.Height);
+                    using (SolidBrush br = new SolidBrush(Color.FromArgb(cfgObj.Color_MojiBack2)))
+                        g.FillRectangle(br, 0, 0, targetImage.Width, targetImage.Height);
                     ia = drwObj.imageAttr2;
                 }
                 g.InterpolationMode = drwObj.InterpolationMode;
@@ -146,7 +150,7 @@ namespace ko_yomi
                     GraphicsUnit.Pixel,
                     ia);
                 srcImage.Dispose();
-                FileStream fs = new FileStream(filename, FileMode.Create, FileAccess.Write);
+                fs = new FileStream(filename, FileMode.Create, FileAccess.Write);
                 targetImage.SetResolution(96, 96);
                 targetImage.Save(fs, ImageFormat.Png);
                 fs.Close();
@@ -160,6 +164,10 @@ namespace ko_yomi
             }
             finally
             {
+                if (fs != null) fs.Close();
+                if (g != null) g.Dispose();
+                if (targetImage != null) targetImage.Dispose();
+                if (srcImage != null) srcImage.Dispose();
                 if (handle.IsAllocated)
                 {
                     handle.Free();

@@ -632,11 +632,11 @@ namespace ko_yomi
 			case 1:
 				a1 = (long[])((ListViewItem)x).Tag;
 				b1 = (long[])((ListViewItem)y).Tag;
-				return (int)(a1[0]-b1[0]) * sortOrder;
+				return a1[0].CompareTo(b1[0]) * sortOrder;
 			case 2:
 				a1 = (long[])((ListViewItem)x).Tag;
 				b1 = (long[])((ListViewItem)y).Tag;
-				return (int)(a1[1]-b1[1]) * sortOrder;
+				return a1[1].CompareTo(b1[1]) * sortOrder;
 			default:
 				return String.Compare( ((ListViewItem)x).SubItems[col].Text, ((ListViewItem)y).SubItems[col].Text ) * sortOrder;
 			}

@@ -82,9 +82,9 @@ namespace ko_yomi
 
 		public void GainProgress( int v )
 		{
-			// The value is only increased while it is below Maximum.
+			// The value is only increased while it is below Maximum, and never past it.
 			if( progressBar.Value < progressBar.Maximum ){
-				progressBar.Value += v;
+				progressBar.Value = Math.Min( progressBar.Value + v, progressBar.Maximum );
 			}
 		}
 

@@ -271,6 +271,8 @@ namespace ko_yomi
                 // The final true lets the reader pick the encoding from a byte order mark, so
                 // files without a UTF-8 mark are still read.
                 sr = new StreamReader(sTextFileName, Encoding.UTF8, true);
+                bool bFirstMain = true;     // 本文にまだ一行も入れていない
+                bool bFirstComment = true;  // 注にまだ一行も入れていない
 
                 while (true)
                 {
@@ -286,11 +288,12 @@ namespace ko_yomi
                     if (sLine.Length >= 2 && sLine.Substring(0, 2) == "//")
                     {
                         string addCr;
-                        // An empty box has zero lines, so the first appended line gets no leading
-                        // line break. Every later line is joined with "\r\n".
-                        if (this.textBoxComment.Lines.Length == 0)
+                        // The first appended line gets no leading line break. Every later line,
+                        // even after an empty one, is joined with "\r\n".
+                        if (bFirstComment)
                         {
                             addCr = String.Empty;
+                            bFirstComment = false;
                         }
                         else
                         {
@@ -301,9 +304,10 @@ namespace ko_yomi
                     else
                     {
                         string addCr;
-                        if (this.textBoxMain.Lines.Length == 0)
+                        if (bFirstMain)
                         {
                             addCr = String.Empty;
+                            bFirstMain = false;
                         }
                         else
                         {

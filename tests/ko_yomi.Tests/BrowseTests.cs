@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
@@ -126,6 +127,19 @@ namespace ko_yomi.Tests
 			status.TextChanged -= esc;
 			Search("1-2");
 			Assert.NotNull(Box.Image);
+		}
+
+		[Fact]
+		public void Drawing_stops_at_an_entry_whose_image_is_not_in_the_data()
+		{
+			Start(adjust: c => c.WindowSize = new Size(420, 600));
+			Search("1-2");
+			Assert.Equal(new[] { 2, 3 }, new[] { Info.cols, Info.lines });
+			// 要素 2（2 行目の先頭）から先は画像データが無い
+			f.Bmpset.SetLength(2 * TestUtil.ImageHeight * TestUtil.ImageStride);
+			List<string> seen = Modal.Answer(DialogResult.OK, () => Search("1-2"));
+			// 例外の文と描画失敗のエラーが一度ずつ（次の行で同じ要素をもう一度描かない）
+			Assert.Equal(2, seen.Count);
 		}
 
 		[Fact]

@@ -124,6 +124,18 @@ namespace ko_yomi.Tests
 			Assert.Equal(path, main.cfgObj.JL_lastFileName);
 		}
 
+		// 無題のリストを保存すると答えたら、保存先を選んで書き出す
+		[Fact]
+		public void SavingAnUntitledListAsksWhereToWrite()
+		{
+			JumpListForm j = mOpen();
+			using(new Modal(mEdit("4", "四"))) TestUtil.Click(j, "buttonAdd");
+			string path = Path.Combine(folder, "new.txt");
+			using(new Modal(x => DialogResult.Yes, mFile(path))) TestUtil.Click(j, "buttonNew");
+			Assert.Equal(new[] { "4\t四" }, File.ReadAllLines(path, Encoding.UTF8));
+			Assert.Empty(mItems(j));
+		}
+
 		// 列の見出しで並べ替えた後の追加は、選択の有無によらず並び順の位置に入る
 		[Fact]
 		public void AddAfterSortKeepsOrder()

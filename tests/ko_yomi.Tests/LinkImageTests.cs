@@ -258,6 +258,27 @@ namespace ko_yomi.Tests
 			}
 		}
 
+		// 読むだけなので、他で開かれている頁画像も表示できる
+		[Fact]
+		public void Image_OpensWhileTheFileIsHeldElsewhere()
+		{
+			string dir = TestUtil.NewFolder();
+			TestUtil.MakeDataset(dir, "t", Entries, 20, 3);
+			MainForm main = TestUtil.StartMain(dir, "t");
+			try
+			{
+				using(new FileStream(Path.Combine(dir, "Image", "u0003.png"), FileMode.Open, FileAccess.Read, FileShare.Read))
+				{
+					Assert.Empty(Modal.Answer(DialogResult.OK, () => OpenImage(main)));
+				}
+				Assert.Equal(new Size(40, 30), TestUtil.Get<PictureBox>(TestUtil.Get<ImageForm>(main, "imgForm"), "pictureBoxImage").Size);
+			}
+			finally
+			{
+				TestUtil.Close(main);
+			}
+		}
+
 		[Fact]
 		public void ImageLeftPress_SetsDragBox_AndReleaseClearsIt()
 		{
