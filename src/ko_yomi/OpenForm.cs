@@ -264,28 +264,28 @@ namespace ko_yomi
 		private void mAddOneItem( string basepath, string filename )
 		{
 			string s = basepath + filename;
-			string hea1 = string.Empty;
-			string time2;
+			string count = string.Empty;
+			string date;
 			long[] tag = new long[2];
 
-			// bError stays true when the header read succeeds; false means the dataset is skipped.
-			bool bError = true;
+			// false means the dataset is skipped.
+			bool bHeaderOk = true;
 			try{
 				indexStream = new FileStream( s + ".idx", FileMode.Open, FileAccess.Read, FileShare.ReadWrite );
 				indexReader = new BinaryReader( indexStream );
 				DSHeader header = new DSHeader();
 				if( header.Read( indexReader ) ){
-					hea1 = string.Format( "{0:n0}件", header.Elements );
+					count = string.Format( "{0:n0}件", header.Elements );
 					tag[0] = header.Elements;
 				}else{
-					bError = false;
+					bHeaderOk = false;
 				}
 			}catch{
-				bError = false;
+				bHeaderOk = false;
 			}finally{
 				if( indexReader != null ) indexReader.Close();
 			}
-			if( !bError ) return;
+			if( !bHeaderOk ) return;
 
 			string size;
 			// Size is the sum of the .idx, .dat, .nam and .lst files. If any is missing, size and
@@ -293,7 +293,7 @@ namespace ko_yomi
 			try{
 				FileInfo fi = new FileInfo( s + ".idx" );
 				long len = fi.Length;
-				time2 = " " + fi.LastWriteTime.ToString( "d" ) + " " + fi.LastWriteTime.ToString( "T" );
+				date = " " + fi.LastWriteTime.ToString( "d" ) + " " + fi.LastWriteTime.ToString( "T" );
 				fi = new FileInfo( s + ".dat" );
 				len += fi.Length;
 				fi = new FileInfo( s + ".nam" );
@@ -305,18 +305,17 @@ namespace ko_yomi
 				}else if( len < 1024*1024 ){
 					size = string.Format( "{0:n0}KB ", len / 1024 );
 				}else{
-					double ddd = (double)len;
-					size = string.Format( "{0:n2}MB ", ddd / (1024.0*1024.0) );
+					size = string.Format( "{0:n2}MB ", len / (1024.0*1024.0) );
 				}
 				tag[1] = len;
 			}catch{
 				size = string.Empty;
-				time2 = string.Empty;
+				date = string.Empty;
 			}	
 			
-			ListViewItem itize = new ListViewItem( new string[]{ filename, hea1, size, time2 } );
-			itize.Tag = tag;
-			listViewFiles.Items.Add( itize );
+			ListViewItem item = new ListViewItem( new string[]{ filename, count, size, date } );
+			item.Tag = tag;
+			listViewFiles.Items.Add( item );
 		}
 
 		/// <summary>
@@ -626,17 +625,17 @@ namespace ko_yomi
 
 		public int Compare( object x, object y ) 
 		{
-			long[] a1 = new long[2];
-			long[] b1 = new long[2];
+			long[] tagX;
+			long[] tagY;
 			switch( col ){
 			case 1:
-				a1 = (long[])((ListViewItem)x).Tag;
-				b1 = (long[])((ListViewItem)y).Tag;
-				return a1[0].CompareTo(b1[0]) * sortOrder;
+				tagX = (long[])((ListViewItem)x).Tag;
+				tagY = (long[])((ListViewItem)y).Tag;
+				return tagX[0].CompareTo(tagY[0]) * sortOrder;
 			case 2:
-				a1 = (long[])((ListViewItem)x).Tag;
-				b1 = (long[])((ListViewItem)y).Tag;
-				return a1[1].CompareTo(b1[1]) * sortOrder;
+				tagX = (long[])((ListViewItem)x).Tag;
+				tagY = (long[])((ListViewItem)y).Tag;
+				return tagX[1].CompareTo(tagY[1]) * sortOrder;
 			default:
 				return String.Compare( ((ListViewItem)x).SubItems[col].Text, ((ListViewItem)y).SubItems[col].Text ) * sortOrder;
 			}
