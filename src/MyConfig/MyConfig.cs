@@ -149,7 +149,7 @@ namespace MyConfig
             // SystemColors.Control is read at call time, so this default follows the current
             // Windows colour scheme.
             Color_TypeBack2 = SystemColors.Control.ToArgb();
-            Color_TypeFore2 = Color.Black.ToArgb(); ;
+            Color_TypeFore2 = Color.Black.ToArgb();
             // FromArgb with three values sets alpha to 255, so this is opaque.
             Color_MojiBack1 = Color.FromArgb(222, 211, 173).ToArgb();
             Color_MojiFore1 = Color.Black.ToArgb();
@@ -875,7 +875,7 @@ namespace MyConfig
             TypeBack1 = Color.White.ToArgb();
             TypeFore1 = Color.Black.ToArgb();
             TypeBack2 = SystemColors.Control.ToArgb();
-            TypeFore2 = Color.Black.ToArgb(); ;
+            TypeFore2 = Color.Black.ToArgb();
             MojiBack1 = Color.FromArgb(222, 211, 173).ToArgb();
             MojiFore1 = Color.Black.ToArgb();
             MojiBack2 = Color.FromArgb(222, 211, 173).ToArgb();

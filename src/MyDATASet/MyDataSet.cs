@@ -88,9 +88,9 @@ namespace MyDATASet
 				// Writing starts at offset 0, so the header overwrites the first 16 bytes. Save
 				// then writes the records straight after it.
 				bw.BaseStream.Seek(0, SeekOrigin.Begin);
-				bw.Write((ushort)Id_Label);
-				bw.Write((ushort)Header_version);
-				bw.Write((ushort)Header_size);
+				bw.Write(Id_Label);
+				bw.Write(Header_version);
+				bw.Write(Header_size);
 				bw.Write(ImageWidth);
 				bw.Write(ImageStride);
 				// The element size is always taken from DSElement, never from the ElementSize
@@ -492,7 +492,7 @@ namespace MyDATASet
 				return(string.Empty);
 			// This throws if the offset plus the size goes past the end of buf. The record's
 			// offsets must be matched to the buffer they were built against.
-			return(buf.ToString((int)((DSElement)Elements[index]).NameOffset, (int)((DSElement)Elements[index]).NameSize));
+			return(buf.ToString((int)((DSElement)Elements[index]).NameOffset, ((DSElement)Elements[index]).NameSize));
 		}
 
 		/// <summary>

@@ -943,7 +943,7 @@ public class ConfigForm : System.Windows.Forms.Form
 		FolderBrowserDialog f = new FolderBrowserDialog();
 		// The combo text is the current head entry, so the browser starts in the folder in use.
 		f.SelectedPath = cb.Text;
-		if(f.ShowDialog((IWin32Window)this) != DialogResult.OK){
+		if(f.ShowDialog(this) != DialogResult.OK){
 			f.Dispose();
 			return;
 		}

@@ -276,7 +276,7 @@ namespace ko_yomi
 		{
 			FolderBrowserDialog f = new FolderBrowserDialog();
 			f.SelectedPath = textBoxFolder.Text;
-			if( f.ShowDialog((IWin32Window)this) == DialogResult.OK )
+			if( f.ShowDialog(this) == DialogResult.OK )
 			{
 				textBoxFolder.Text = f.SelectedPath;
 			}

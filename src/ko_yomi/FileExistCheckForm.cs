@@ -240,7 +240,7 @@ namespace ko_yomi
 		{
 			if( !bDone )
 			{
-				if( (DialogResult) msgObj.ShowCfm(3) == DialogResult.Yes )
+				if( msgObj.ShowCfm(3) == DialogResult.Yes )
 				{
 					e.Cancel = false;
 					((MainForm) Owner).typeBmpProcess = 9;

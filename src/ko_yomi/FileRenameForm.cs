@@ -190,7 +190,7 @@ namespace ko_yomi
 		{
 			if( !bDone )
 			{
-				if( (DialogResult) msgObj.ShowCfm(3) != DialogResult.Yes )
+				if( msgObj.ShowCfm(3) != DialogResult.Yes )
 				{
 					e.Cancel = true;
 				}

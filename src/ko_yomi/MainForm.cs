@@ -1280,7 +1280,7 @@ namespace ko_yomi
 			toolBarButtonMouseInfo.Pushed = cfgObj.MouseInfo;
 			menuItemMouseInfo.Checked = toolBarButtonMouseInfo.Pushed;
 
-			pictureBoxBase.Tag = (int)0;
+			pictureBoxBase.Tag = 0;
 
 			mBuildSelected();
 
@@ -1416,7 +1416,7 @@ namespace ko_yomi
 			if(bOnLoad == false)
 			{
 				// 開き直しは、シーケンス
-				cfgObj.Seq_LastAction = (int)(-1);
+				cfgObj.Seq_LastAction = -1;
 				cfgObj.Seq_Last = cfgObj.Seq_Current;
 			}
 
@@ -2392,7 +2392,7 @@ namespace ko_yomi
 			// found at idx is now at idx + 1.
 			comboBoxName.Items.Insert(0, comboBoxName.Text);
 
-			if(idx != (int)(-1))
+			if(idx != -1)
 			{
 				// 同じキーをさがしたときは、古い方は削除
 				comboBoxName.Items.RemoveAt(idx + 1);
@@ -2541,7 +2541,7 @@ namespace ko_yomi
 				// Every Select_LimitCount hits, the user is asked whether to continue. For
 				// example, with a limit of 500 the prompt appears at 500, 1000 and so on. This is
 				// skipped at startup and when Select_NoLimitFlag is set.
-				if(bOnLoad == false && cfgObj.Select_NoLimitFlag == false && (brwsCount % cfgObj.Select_LimitCount) == (int)0)
+				if(bOnLoad == false && cfgObj.Select_NoLimitFlag == false && (brwsCount % cfgObj.Select_LimitCount) == 0)
 				{
 					DialogResult dlgRet;
 					dlgRet = msgObj.ShowCfm(10, " [ " + String.Format("{0:n0}", brwsCount) + " 件 ]");
@@ -2609,7 +2609,7 @@ namespace ko_yomi
 					else
 						brwsNoMarkCount++;
 
-					if(bOnLoad == false && cfgObj.Select_NoLimitFlag == false && (brwsCount % cfgObj.Select_LimitCount) == (int)0)
+					if(bOnLoad == false && cfgObj.Select_NoLimitFlag == false && (brwsCount % cfgObj.Select_LimitCount) == 0)
 					{
 						DialogResult dlgRet;
 						dlgRet = msgObj.ShowCfm(10, " [ " + String.Format("{0:n0}", brwsCount) + " 件 ]");
@@ -3040,8 +3040,8 @@ namespace ko_yomi
 
 			subNameset = new StringBuilder(Nameset.Length);
 			subBmpset = new MemoryStream((int)Bmpset.Length);
-			uint newNameOffset = (uint)0;
-			uint newImageOffset = (uint)0;
+			uint newNameOffset = 0;
+			uint newImageOffset = 0;
 			byte[] bmp;
 			bmp = Bmpset.GetBuffer();
 			int minUta;
@@ -3746,8 +3746,8 @@ namespace ko_yomi
 			}
 
 			bool bNg = false;
-			if(sFileName.IndexOfAny(Path.InvalidPathChars) != (int)(-1)
-				|| sFileName.IndexOfAny(MyDATASet.DSFile.InvalidPathChars) != (int)(-1))
+			if(sFileName.IndexOfAny(Path.InvalidPathChars) != -1
+				|| sFileName.IndexOfAny(MyDATASet.DSFile.InvalidPathChars) != -1)
 			{
 				// 不正なファイル名だったら
 				bNg = true;

@@ -367,7 +367,7 @@ namespace ko_yomi
                     num++;
                     // The last line may be partial, so the loop stops as soon as elementCount
                     // cells are drawn.
-                    if (num >= (int)infoBlock.elementCount)
+                    if (num >= infoBlock.elementCount)
                     {
                         labelStatus.Text = msgObj.GetString(43);	// ブラウザを作成しました．．．
                         panelBrowse.Refresh();
@@ -712,12 +712,12 @@ namespace ko_yomi
                     g.Dispose();
 
                     num++;
-                    if (num >= (int)infoBlock.elementCount)
+                    if (num >= infoBlock.elementCount)
                     {
                         break;
                     }
                 }
-                if (num >= (int)infoBlock.elementCount)
+                if (num >= infoBlock.elementCount)
                 {
                     break;
                 }

@@ -193,7 +193,7 @@ namespace ko_yomi
 			}
 			finally
 			{
-				if((readSr != null))
+				if(readSr != null)
 					readSr.Close();
 				readSr = null;
 			}
@@ -264,7 +264,7 @@ namespace ko_yomi
 			Application.DoEvents();
 			bNoReEnt = true;
 			mMainProc();
-			if((TextSearchForm)Owner != null)
+			if(Owner != null)
 				((TextSearchForm)Owner).matchCount = matchCount;
 			bNoReEnt = false;
 			if(bStopFlag)

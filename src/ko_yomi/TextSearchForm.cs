@@ -276,7 +276,7 @@ namespace ko_yomi
 			// 先頭に挿入すると、既存の同じ文字列は idx + 1 に下がる
 			comboBoxString.Items.Insert(0, comboBoxString.Text);
 
-			if(idx != (int)(-1))
+			if(idx != -1)
 			{
 				// 同じキーをさがしたときは、古い方は削除
 				comboBoxString.Items.RemoveAt(idx + 1);
