@@ -701,7 +701,7 @@ namespace ko_yomi
 			this.panelSearch.Name = "panelSearch";
 			this.panelSearch.Size = new System.Drawing.Size(200, 276);
 			this.panelSearch.TabIndex = 2;
-			this.panelSearch.Click += new System.EventHandler(this.panel4_Click);
+			this.panelSearch.Click += new System.EventHandler(this.panelSearch_Click);
 			// 
 			// buttonSelectGo
 			// 
@@ -2632,14 +2632,14 @@ namespace ko_yomi
 		/// </summary>
 		private void mShowInfo()
 		{
-			int q;
-			q = drwObj.infoBlock.GetCurrentElIndex();
+			int iElIndex;
+			iElIndex = drwObj.infoBlock.GetCurrentElIndex();
 			InfoForm infoForm = new InfoForm();
 
-			infoForm.sName = DataControlBlock.GetName(q, this.Nameset);
-			infoForm.sType = DataControlBlock.GetMojiTypeStringLong(q);
-			infoForm.iSeq = DataControlBlock.GetNameSeq(q);
-			infoForm.iUtaNo = DataControlBlock.GetUtaNo(q);
+			infoForm.sName = DataControlBlock.GetName(iElIndex, this.Nameset);
+			infoForm.sType = DataControlBlock.GetMojiTypeStringLong(iElIndex);
+			infoForm.iSeq = DataControlBlock.GetNameSeq(iElIndex);
+			infoForm.iUtaNo = DataControlBlock.GetUtaNo(iElIndex);
 
 			Rectangle rect;
 			rect = new Rectangle(
@@ -2673,7 +2673,7 @@ namespace ko_yomi
 			
 			// The done flag is captured before the dialog opens, so that only a real change marks
 			// the dataset dirty.
-			bool v1 = drwObj.infoBlock.elements[drwObj.infoBlock.currentIndex].bDone;
+			bool bOldDone = drwObj.infoBlock.elements[drwObj.infoBlock.currentIndex].bDone;
 			bRequestFromInfo = false;
 			if(infoForm.ShowDialog(this) != DialogResult.OK)
 			{
@@ -2681,14 +2681,14 @@ namespace ko_yomi
 				return;
 			}
 			infoForm.Dispose();
-			if(v1 != drwObj.infoBlock.elements[drwObj.infoBlock.currentIndex].bDone)
+			if(bOldDone != drwObj.infoBlock.elements[drwObj.infoBlock.currentIndex].bDone)
 			{
 				mChangeMark();
 			}
 
 			if(bRequestFromInfo)
 			{
-				mShowUta(q);
+				mShowUta(iElIndex);
 				bRequestFromInfo = false;
 			}
 		}
@@ -4337,8 +4337,8 @@ namespace ko_yomi
 
 			// PageUp and PageDown scroll by one row of drawing: the margins plus the subframe and
 			// frame heights.
-			int a0;
-			a0 = MyDrawing.H_MARGIN + MyDrawing.SUBFRAME_HEIGHT + MyDrawing.SUB_H_MARGIN + MyDrawing.FRAME_HEIGHT;
+			int iRowHeight;
+			iRowHeight = MyDrawing.H_MARGIN + MyDrawing.SUBFRAME_HEIGHT + MyDrawing.SUB_H_MARGIN + MyDrawing.FRAME_HEIGHT;
 
 			if(e.KeyCode == Keys.Home)
 			{
@@ -4360,7 +4360,7 @@ namespace ko_yomi
 				panelBrowse.AutoScrollPosition =
 					new Point(System.Math.Abs(panelBrowse.AutoScrollPosition.X),
 								System.Math.Abs(panelBrowse.AutoScrollPosition.Y)
-								- a0);
+								- iRowHeight);
 				bResult = true;
 			}
 			else if(e.KeyCode == Keys.PageDown)
@@ -4368,7 +4368,7 @@ namespace ko_yomi
 				panelBrowse.AutoScrollPosition =
 					new Point(System.Math.Abs(panelBrowse.AutoScrollPosition.X),
 								System.Math.Abs(panelBrowse.AutoScrollPosition.Y)
-								+ a0);
+								+ iRowHeight);
 				bResult = true;
 			}
 			else if(e.KeyCode == Keys.Up)
@@ -4422,7 +4422,7 @@ namespace ko_yomi
 			e.Handled = bResult;
 		}
 
-		private void panel4_Click(
+		private void panelSearch_Click(
 			object sender,
 			System.EventArgs e)
 		{

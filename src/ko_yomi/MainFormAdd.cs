@@ -111,13 +111,13 @@ namespace ko_yomi
 			}
 			else
 			{
-				int q;
-				q = drwObj.infoBlock.GetCurrentElIndex();
+				int iElIndex;
+				iElIndex = drwObj.infoBlock.GetCurrentElIndex();
 				s = String.Format("{0}  ［{1}］  付加番号： {2}  関連番号： {3}",
-					DataControlBlock.GetName(q, this.Nameset),
-					DataControlBlock.GetMojiTypeStringLong(q),
-					DataControlBlock.GetNameSeq(q),
-					DataControlBlock.GetUtaNo(q));
+					DataControlBlock.GetName(iElIndex, this.Nameset),
+					DataControlBlock.GetMojiTypeStringLong(iElIndex),
+					DataControlBlock.GetNameSeq(iElIndex),
+					DataControlBlock.GetUtaNo(iElIndex));
 			}
 			if(this.Text != s)
 				this.Text = s;
