@@ -176,23 +176,14 @@ namespace ko_yomi
         /// </summary>
         private void mCreateFrame(int x, int y, int w, int h, Graphics g, Color colour)
         {
-            Point[] ptsLT;
-            Point[] ptsLT2;
-            Point[] ptsRB;
-            Point[] ptsRB2;
-
             // 枠の描画位置を調整
             g.TranslateTransform(x, y);
             g.FillRectangle(new SolidBrush(colour), 0, 0, w, h);
 
-            Point[] pts1 = { new Point(w - 3, 1),new Point(1, 1), new Point(1, h - 3) };
-            ptsLT = pts1;
-            Point[] pts2 = { new Point(w - 2, 0),new Point(0, 0), new Point(0, h - 2) };
-            ptsLT2 = pts2;
-            Point[] pts3 = { new Point(w - 1, 0),new Point(w - 1, h - 1), new Point(0, h - 1) };
-            ptsRB = pts3;
-            Point[] pts4 = { new Point(w - 2, 1), new Point(w - 2, h - 2), new Point(1, h - 2) };
-            ptsRB2 = pts4;
+            Point[] ptsLT = { new Point(w - 3, 1),new Point(1, 1), new Point(1, h - 3) };
+            Point[] ptsLT2 = { new Point(w - 2, 0),new Point(0, 0), new Point(0, h - 2) };
+            Point[] ptsRB = { new Point(w - 1, 0),new Point(w - 1, h - 1), new Point(0, h - 1) };
+            Point[] ptsRB2 = { new Point(w - 2, 1), new Point(w - 2, h - 2), new Point(1, h - 2) };
             g.DrawLines(new Pen(SystemColors.ControlDarkDark), ptsLT);
             g.DrawLines(new Pen(SystemColors.ControlDark), ptsLT2);
             g.DrawLines(new Pen(SystemColors.ControlLightLight), ptsRB);
@@ -739,7 +730,7 @@ namespace ko_yomi
             // Sub boxes are released only when the base box holds an image.
             if (pictureBoxBase.Image != null)
             {
-                this.mReleaseSubPictreBox(panelBrowse);
+                this.mReleaseSubPictureBox(panelBrowse);
                 pictureBoxBase.Image.Dispose();
                 pictureBoxBase.Image = null;
             }
@@ -751,7 +742,7 @@ namespace ko_yomi
         /// <summary>
         /// サブピクチャを解放
         /// </summary>
-        private void mReleaseSubPictreBox(Panel panelBrowse)
+        private void mReleaseSubPictureBox(Panel panelBrowse)
         {
             foreach (PictureBox obj in this.subPictureBox)
             {

@@ -637,19 +637,19 @@ namespace ko_yomi
         {
             // The size is in points, the unit Font(FontFamily, float) uses by default: 12 when
             // enlarged, 9 otherwise, which matches the 9-point size set in the designer.
-            float fontPx;
+            float fontSize;
             if (this.checkBoxLargeFont.Checked)
             {
-                fontPx = 12;
+                fontSize = 12;
             }
             else
             {
-                fontPx = 9;
+                fontSize = 9;
             }
             this.textBoxMain.Font =
-                new Font(this.textBoxMain.Font.FontFamily, fontPx);
+                new Font(this.textBoxMain.Font.FontFamily, fontSize);
             this.textBoxComment.Font =
-                new Font(this.textBoxComment.Font.FontFamily, fontPx);
+                new Font(this.textBoxComment.Font.FontFamily, fontSize);
             // Moves focus off the checkbox after the font change.
             this.buttonSave.Focus();
         }
