@@ -10,7 +10,7 @@ using Xunit;
 
 namespace ko_yomi.Tests
 {
-	/// <summary>一覧の描画、マウス操作、データ情報、処理済件数、画像の書き出し（issue 4, 5）</summary>
+	/// <summary>一覧の描画、マウス操作、データ情報、処理済件数、画像の書き出し</summary>
 	public class BrowseTests : IDisposable
 	{
 		static readonly Color Fore1 = Color.FromArgb(255, 200, 0, 0);
