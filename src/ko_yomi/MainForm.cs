@@ -2313,7 +2313,7 @@ namespace ko_yomi
 			else
 				iSelectTarget = 0;
 
-			mRefreshNameComboBox();
+			mRefreshNameComboBox(comboBoxName);
 
 			return true;
 		}
@@ -2379,9 +2379,9 @@ namespace ko_yomi
 
 		/// <summary>
 		/// Keeps a history of search strings in comboBoxName, with the newest first and no
-		/// duplicates.
+		/// duplicates. TextSearchForm の検索文字列の履歴にも使う。
 		/// </summary>
-		private void mRefreshNameComboBox()
+		internal static void mRefreshNameComboBox(ComboBox comboBoxName)
 		{
 			if(comboBoxName.Text.Length == 0)
 				return;

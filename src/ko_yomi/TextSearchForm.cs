@@ -264,36 +264,6 @@ namespace ko_yomi
 		#endregion
 
 		/// <summary>
-		/// 検索文字列の履歴を更新する（新しいものが先頭、重複なし。MainForm の comboBoxName と同じ）
-		/// </summary>
-		private void mRefreshStringComboBox()
-		{
-			if(comboBoxString.Text.Length == 0)
-				return;
-
-			int idx;
-			idx = comboBoxString.FindStringExact(comboBoxString.Text);
-			// 先頭に挿入すると、既存の同じ文字列は idx + 1 に下がる
-			comboBoxString.Items.Insert(0, comboBoxString.Text);
-
-			if(idx != -1)
-			{
-				// 同じキーをさがしたときは、古い方は削除
-				comboBoxString.Items.RemoveAt(idx + 1);
-			}
-			else
-			{
-				// 末尾を削除
-				if(comboBoxString.Items.Count > comboBoxString.MaxDropDownItems)
-				{
-					comboBoxString.Items.RemoveAt(comboBoxString.Items.Count - 1);
-				}
-			}
-
-			comboBoxString.Text = comboBoxString.Items[0].ToString();
-		}
-
-		/// <summary>
 		/// 検索パターンを作る（正規表現でなければ文字どおりに検索）。
 		/// 空の文字列、正しくない正規表現ではメッセージを出して null を返す。
 		/// </summary>
@@ -331,7 +301,7 @@ namespace ko_yomi
 			Regex reg = mMakeRegex();
 			if(reg == null)
 				return;
-			mRefreshStringComboBox();
+			MainForm.mRefreshNameComboBox(comboBoxString);
 			// TextSProcForm は検索対象と検索方法を cfgObj から読む
 			SaveConfig();
 
