@@ -940,15 +940,12 @@ public class ConfigForm : System.Windows.Forms.Form
 	// フォルダ選択ダイアログを表示
 	// ------------------------------
 	private void mShowFolderDialog(ComboBox cb){
-		FolderBrowserDialog f = new FolderBrowserDialog();
-		// The combo text is the current head entry, so the browser starts in the folder in use.
-		f.SelectedPath = cb.Text;
-		if(f.ShowDialog(this) != DialogResult.OK){
-			f.Dispose();
-			return;
+		using(FolderBrowserDialog f = new FolderBrowserDialog()){
+			// The combo text is the current head entry, so the browser starts in the folder in use.
+			f.SelectedPath = cb.Text;
+			if(f.ShowDialog(this) != DialogResult.OK) return;
+			this.mPushIntoComboBox(ref cb, f.SelectedPath, 0);
 		}
-		this.mPushIntoComboBox(ref cb, f.SelectedPath, 0);
-		f.Dispose();
 	}
 	// コンボボックスに値をセット
 	// ------------------------------

@@ -107,7 +107,7 @@ namespace ko_yomi
 
             DSElement el = (DSElement)cb.Elements[elIndex];
             GCHandle handle = default(GCHandle);
-            // 途中で失敗した時も finally で閉じる
+            // 成功した時も途中で失敗した時も finally で閉じる
             Bitmap srcImage = null;
             Bitmap targetImage = null;
             Graphics g = null;
@@ -149,13 +149,9 @@ namespace ko_yomi
                     srcImage.Width, srcImage.Height,	// 元画像の描画サイズ
                     GraphicsUnit.Pixel,
                     ia);
-                srcImage.Dispose();
                 fs = new FileStream(filename, FileMode.Create, FileAccess.Write);
                 targetImage.SetResolution(96, 96);
                 targetImage.Save(fs, ImageFormat.Png);
-                fs.Close();
-                g.Dispose();
-                targetImage.Dispose();
             }
             catch (Exception ex)
             {
