@@ -10,12 +10,6 @@ namespace ko_yomi.Tests
 	/// <summary>環境設定 (ConfigForm): OK の入力チェック、表示色の反映、色設定ファイルの書き出しと読み込み</summary>
 	public class ConfigFormTests
 	{
-		/// <summary>ダイアログ自身のメッセージループで act を実行させる（入れ子のダイアログを Modal が答えられるように）</summary>
-		static Func<Form, DialogResult> Later(Action<Form> act)
-		{
-			return f => { f.BeginInvoke((MethodInvoker)(() => act(f))); return DialogResult.None; };
-		}
-
 		static T Ctl<T>(Form f, string name)
 		{
 			return TestUtil.Get<T>(f, name);
@@ -35,7 +29,7 @@ namespace ko_yomi.Tests
 			MainForm main = TestUtil.StartMain(dir, null);
 			try
 			{
-				using(Modal m = new Modal(Later(f =>
+				using(Modal m = new Modal(Modal.Inside(f =>
 				{
 					Ctl<TextBox>(f, "textBoxSelectLimitCount").Text = "250";
 					Ctl<TextBox>(f, "textBoxStartUpLimit").Text = "40";
@@ -50,7 +44,7 @@ namespace ko_yomi.Tests
 						main.cfgObj.NoReOpen, main.cfgObj.NoReAct, main.cfgObj.DataFolders[0] });
 
 				// 上限なし、前回のデータセットを開かない: 数値欄は見ない（状態復元もしないことになる）
-				using(Modal m = new Modal(Later(f =>
+				using(Modal m = new Modal(Modal.Inside(f =>
 				{
 					Ctl<CheckBox>(f, "checkBoxSelectNoLimit").Checked = true;
 					Ctl<TextBox>(f, "textBoxSelectLimitCount").Text = "x";
@@ -89,7 +83,7 @@ namespace ko_yomi.Tests
 				string seenTab = null, focused = null;
 				bool open = false;
 				using(Modal m = new Modal(
-					Later(f =>
+					Modal.Inside(f =>
 					{
 						if(box == "linkLabelDataFolder")
 							Ctl<ComboBox>(f, "comboBoxDataFolder").Items.Insert(0, text);
@@ -141,7 +135,7 @@ namespace ko_yomi.Tests
 
 				// キャンセルでは変わらない
 				using(Modal m = new Modal(
-					Later(f => { cfg = f; ColorPage(f); TestUtil.Click(f, "buttonColorMojiBack1"); TestUtil.Click(f, "buttonCancel"); }),
+					Modal.Inside(f => { cfg = f; ColorPage(f); TestUtil.Click(f, "buttonColorMojiBack1"); TestUtil.Click(f, "buttonCancel"); }),
 					PickColor(() => cfg, Color.Red)))
 				{
 					TestUtil.Click(main, "menuItemEnv");
@@ -153,7 +147,7 @@ namespace ko_yomi.Tests
 
 				// OK で設定に入り、描画用の枠と文字色が作り直される
 				using(Modal m = new Modal(
-					Later(f =>
+					Modal.Inside(f =>
 					{
 						cfg = f;
 						ColorPage(f);
@@ -187,7 +181,7 @@ namespace ko_yomi.Tests
 				Form cfg = null;
 				// ファイルダイアログには名前を入れて保存／開くボタンを押す（Mono の FileDialog は
 				// フォームの DialogResult を直接決めても Cancel を返す）
-				Func<string, Func<Form, DialogResult>> pickFile = name => Later(f =>
+				Func<string, Func<Form, DialogResult>> pickFile = name => Modal.Inside(f =>
 				{
 					FileDialog d = Ctl<FileDialog>(cfg, name);
 					TestUtil.Get<ComboBox>(d, "fileNameComboBox").Text = file;
@@ -196,7 +190,7 @@ namespace ko_yomi.Tests
 				string afterReset = null, afterLoad = null;
 				Func<string> colours = () => Ctl<Button>(cfg, "buttonColorTypeBack1").BackColor.ToArgb() + "," + Ctl<ComboBox>(cfg, "comboBoxQuality").SelectedIndex;
 				using(Modal m = new Modal(
-					Later(f =>
+					Modal.Inside(f =>
 					{
 						cfg = f;
 						ColorPage(f);

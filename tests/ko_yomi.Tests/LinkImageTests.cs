@@ -18,15 +18,6 @@ namespace ko_yomi.Tests
 			TestUtil.Get<TextBox>(f, name).Text = text;
 		}
 
-		/// <summary>
-		/// モーダルの中で act を実行させる（Modal の応答からそのまま入れ子のダイアログを開くと、
-		/// タイマーが止まったままになるので、ダイアログ自身のメッセージループで実行する）
-		/// </summary>
-		static Func<Form, DialogResult> Later(Action<Form> act)
-		{
-			return f => { f.BeginInvoke((MethodInvoker)(() => act(f))); return DialogResult.None; };
-		}
-
 		static void SavePng(string path, int w, int h)
 		{
 			Directory.CreateDirectory(Path.GetDirectoryName(path));
@@ -54,7 +45,7 @@ namespace ko_yomi.Tests
 				TestUtil.Get<TextBox>(main, "textBoxSeqDirect").Text = "15";
 
 				using(Modal m = new Modal(
-					Later(f =>
+					Modal.Inside(f =>
 					{
 						TestUtil.Click(f, "buttonAltImage");
 						SetText(f, "textBoxImageSubFolder", "Img2"); SetText(f, "textBoxImagePrefix", "pg");
@@ -113,7 +104,7 @@ namespace ko_yomi.Tests
 			{
 				ListConfig lnk = main.lnkObj;
 				using(Modal m = new Modal(
-					Later(f =>
+					Modal.Inside(f =>
 					{
 						TestUtil.Click(f, "buttonAltImage");
 						SetText(f, "textBoxImageSubFolder", "Img2"); SetText(f, "textBoxUtaNoMax", "9");
@@ -159,7 +150,7 @@ namespace ko_yomi.Tests
 				string focused = null;
 				bool open = false;
 				using(Modal m = new Modal(
-					Later(f =>
+					Modal.Inside(f =>
 					{
 						SetText(f, box, text);
 						TestUtil.Click(f, "buttonOk");
